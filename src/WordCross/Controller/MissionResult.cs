@@ -1,0 +1,36 @@
+using UnityEngine;
+using WordCross.Stores;
+using WordCross.Model;
+using WordCross.Theme;
+using Toybox;
+using Toybox.Common;
+using Toybox.Audio;
+using Toybox.ADS;
+using Toybox.Analytics;
+using Toybox.Shop;
+using Toybox.Slicing;
+using Toybox.BigNumber;
+using Toybox.Video;
+using Toybox.Scenes;
+using Toybox.Realtime;
+using Toybox.Realtime.Firebase;
+using Toybox.UI;
+using DG.Tweening;
+using UnityEngine.EventSystems;
+
+namespace WordCross.Controller
+{
+	/// <summary>
+	/// Holds data only. Nothing here sets or checks the fields, so every value comes from whoever
+	/// fills it.
+	/// </summary>
+	public class MissionResult
+	{
+		public Mission lastMission;
+		public int lastBank;
+		public int currBank;
+		public int lastScore;
+		public int currScore;
+		public bool passed;
+	}
+}
