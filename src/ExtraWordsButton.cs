@@ -1,5 +1,4 @@
 using WordCross.Model;
-using WordCross.Data;
 using UnityEngine.UI;
 using UnityEngine;
 using System.Collections.Generic;

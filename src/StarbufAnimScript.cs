@@ -1,7 +1,6 @@
 using UnityEngine;
 using Toybox;
 using Toybox.Common;
-using Toybox.Audio;
 using WordCross.Theme;
 
 public class StarbufAnimScript : MonoBehaviour {

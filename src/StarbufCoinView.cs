@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Toybox;
-using Toybox.Audio;
 using WordCross.Model;
 
 public class StarbufCoinView : StarbufView

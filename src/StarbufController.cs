@@ -2,7 +2,6 @@ using UnityEngine;
 using DG.Tweening;
 using Toybox;
 using Toybox.Common;
-using Toybox.Animation;
 using WordCross.Theme;
 
 public class StarbufController : MonoBehaviour 

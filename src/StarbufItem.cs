@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using DG.Tweening;
 using Toybox;
 using Toybox.Common;
-using Toybox.Audio;
 using WordCross.Theme;
 
 public class StarbufItem : MonoBehaviour {

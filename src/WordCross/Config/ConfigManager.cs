@@ -1,12 +1,7 @@
 using UnityEngine;
-using strexDate;
 using System.Collections.Generic;
 using WordCross;
-using WordCross.UserData;
 using WordCross.Model;
-using WordCross.Data;
-using WordCross.Analytics;
-using WordCross.Database;
 using System.Threading.Tasks;
 
 namespace WordCross.Config

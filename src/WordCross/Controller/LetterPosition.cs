@@ -2,7 +2,6 @@ using DG.Tweening;
 using UnityEngine;
 using WordCross.Dialog;
 using WordCross.Theme;
-using WordCross.Framework;
 using WordCross.Model;
 
 namespace WordCross.Controller {

@@ -1,20 +1,8 @@
 using UnityEngine;
-using WordCross.Stores;
 using WordCross.Model;
 using WordCross.Theme;
 using Toybox;
 using Toybox.Common;
-using Toybox.Audio;
-using Toybox.ADS;
-using Toybox.Analytics;
-using Toybox.Shop;
-using Toybox.Slicing;
-using Toybox.BigNumber;
-using Toybox.Video;
-using Toybox.Scenes;
-using Toybox.Realtime;
-using Toybox.Realtime.Firebase;
-using Toybox.UI;
 using DG.Tweening;
 using UnityEngine.EventSystems;
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using Toybox;
 using Toybox.Common;
-using Toybox.Audio;
 using WordCross.Model;
 using WordCross.Controller;
 using WordCross.Theme;

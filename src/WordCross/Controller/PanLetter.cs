@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using Toybox.Common;
-using Toybox.Audio;
 using WordCross.Model;
 
 namespace WordCross.Controller

@@ -268,7 +268,7 @@ namespace WordCross.Controller {
 			}
 
 			// 特殊显示的时候埋星
-			if (missionCell.state == CellState.INIT && missionCell.starbufReward != null) {
+			if (missionCell.state == CellState.NORMAL && missionCell.starbufReward != null) {
 				SetStarBufPosition (missionCell.cellPosition);
 			}
 		}

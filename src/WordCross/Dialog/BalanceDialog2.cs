@@ -3,9 +3,7 @@ using UnityEngine.UI;
 using WordCross.Common;
 using WordCross.Controller;
 using WordCross.Entity;
-using WordCross.Analytics;
 using DG.Tweening;
-using WordCross.Framework;
 using WordCross.Model;
 using WordCross.Plugin;
 

@@ -1,13 +1,6 @@
-using BasicData;
-using SelraLix.Audio;
-using SelraLix.Core;
-using SelraLix.Frontend;
-using SelraLix.Network;
 using System.Security.Policy;
 using UnityEngine;
 using UnityEngine.UI;
-using WordCross.Network;
-using SelraLix.UI;
 namespace WordCross.Model
 {
     public class GuiderManager 

@@ -127,12 +127,12 @@ namespace WordCross.Model
         //关卡Storage对象
         public MissionEntity GetMissionEntity()
         {
-            return this.storage.Get(Module.MISSION);
+            return this.storage.Get<MissionEntity>(Module.MISSION);
         }
 
         public int GetCurrMissionIndex()
         {
-            return this.storage.Get(Module.MISSION).CurrMission;
+            return this.storage.Get<MissionEntity>(Module.MISSION).CurrMission;
         }
 
         //加载当前的关卡
@@ -144,7 +144,7 @@ namespace WordCross.Model
             {
                 return;
             }
-            var storageObj = this.storage.Get(Module.MISSION);
+            var storageObj = this.storage.Get<MissionEntity>(Module.MISSION);
 
             LevelModel model = ConfigManager.GetInstance().GetCurrLevelModel(storageObj.CurrMission);
             this.mission = Mission.ValueOf(model, storageObj);
@@ -153,7 +153,7 @@ namespace WordCross.Model
         //加载谋关卡，这个关卡只能是之前完成的，不能是以后的
         public void LoadMission(int playMissionIndex)
         {
-            int maxIndex = this.storage.Get(Module.MISSION).CurrMission;
+            int maxIndex = this.storage.Get<MissionEntity>(Module.MISSION).CurrMission;
             // Only the current level or earlier ones may be played. A higher index throws.
             if (playMissionIndex > maxIndex)
             {
@@ -409,7 +409,7 @@ namespace WordCross.Model
                 // the delegate is invoked without a null check.
                 OnFinishMissionEvent(mission.CurrMissionIndex, mission.Score);
 
-                var missionEntity = this.storage.Get(Module.MISSION);
+                var missionEntity = this.storage.Get<MissionEntity>(Module.MISSION);
                 // Progress is advanced and saved only for a mission that was not already passed.
                 missionEntity.NextMission();
                 this.storage.Update(missionEntity);
@@ -426,7 +426,7 @@ namespace WordCross.Model
 
         public void NextMission()
         {
-            MissionEntity missionEntity = this.storage.Get(Module.MISSION);
+            MissionEntity missionEntity = this.storage.Get<MissionEntity>(Module.MISSION);
             missionEntity.NextMission();
             this.storage.Update(missionEntity);
             this.storage.Persist();

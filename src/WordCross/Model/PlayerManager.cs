@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using Firebase.Database;
 using Newtonsoft.Json;
-using Fendelix.Analytics;
 using Fendelix.Commons;
-using Fendelix.Stores;
+using Toybox.Commons;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using WordCross.Common;
 using WordCross.Config;
 using WordCross.Controller;
@@ -21,7 +19,7 @@ namespace WordCross.Model
     /// Singleton over the PLAYER module in StorageManager. GetPlayer reads through `storage`, so
     /// Reload must run before any other member is used.
     /// </summary>
-    public class PlayerManager : ILogicManager
+    public class PlayerManager : InitComponent
     {
         public delegate void DeductEvent(params DeductItem[] deducts);
         public delegate void PlayerEvent(PlayerEntity player);

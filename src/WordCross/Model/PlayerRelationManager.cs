@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Firebase.Database;
 using Fendelix.Commons;
+using Toybox.Commons;
 using UnityEngine;
 using WordCross.Controller;
 using WordCross.Entity;
