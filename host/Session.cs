@@ -187,7 +187,7 @@ namespace Host
             for (int i = 0; i < cells.Length; i++)
             {
                 Cell c = cells[i];
-                sb.Append(i % cols == 0 ? "board: " : " ").Append(c == null ? "." : c.letterText.gameObject.activeSelf ? c.letterText.text : "_");
+                sb.Append(i % cols == 0 ? "board: " : " ").Append(c == null ? "." : c.letterText.gameObject.activeSelf ? c.letterText.text : c.starbuf != null ? "*" : "_");
                 if (i % cols == cols - 1) sb.Append('\n');
             }
         }

@@ -27,14 +27,14 @@ namespace StandIns
         // Exceptions thrown by game code inside messages and coroutines (logged and swallowed, as Unity does).
         public static readonly List<Exception> Errors = new List<Exception>();
 
-        public static bool Building { get { return building > 0; } }
-        public static bool InFrame { get { return inFrame; } }
+        internal static bool Building { get { return building > 0; } }
+        internal static bool InFrame { get { return inFrame; } }
         public static bool Busy
         {
             get { return coroutines.Any(c => !c.done) || pendingDestroy.Count > 0 || pendingScene != null || BusyChecks.Any(f => f()); }
         }
 
-        // Runs code that creates objects as a scene load does: Awake/OnEnable run after it, for every new active object.
+        // Runs code that creates objects as a scene load does: the objects it makes get Awake/OnEnable only after it ends.
         public static void Build(Action build)
         {
             building++;
@@ -42,7 +42,11 @@ namespace StandIns
             finally
             {
                 if (--building == 0)
-                    foreach (GameObject go in GameObject.All()) if (go.transform.parent == null) go.SyncTree();
+                {
+                    List<GameObject> all = GameObject.All();
+                    foreach (GameObject go in all) go.pending = false;
+                    foreach (GameObject go in all) if (go.transform.parent == null) go.SyncTree();
+                }
             }
         }
 
@@ -80,14 +84,6 @@ namespace StandIns
             Action scene = pendingScene;
             pendingScene = null;
             scene?.Invoke();
-        }
-
-        // Runs frames of dt until nothing is busy or maxSeconds of game time passed; returns the frames run.
-        public static int Settle(float dt = 1f / 30f, float maxSeconds = 60f)
-        {
-            int frames = 0;
-            do { Frame(dt); frames++; } while (Busy && frames * dt < maxSeconds);
-            return frames;
         }
 
         static List<MonoBehaviour> LiveScripts()

@@ -118,7 +118,7 @@ namespace UnityEngine
             if (routine == null) throw new NullReferenceException("routine is null");
             if (go == null || !go.activeInHierarchy || !go.IsLive)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
                 return null;
             }
             var c = new Coroutine(this, routine);
@@ -128,7 +128,6 @@ namespace UnityEngine
             return c;
         }
         public void StopAllCoroutines() { foreach (Coroutine c in coroutines.ToList()) c.Stop(); }
-
     }
 
     public class YieldInstruction { }
@@ -139,6 +138,7 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
+
     // A running coroutine: a stack of nested enumerators and what the top one waits for.
     public sealed class Coroutine : YieldInstruction
     {
@@ -154,7 +154,6 @@ namespace UnityEngine
             this.owner = owner;
             stack.Push(routine);
         }
-
 
         internal void Stop()
         {

@@ -15,7 +15,7 @@ namespace UnityEngine
 
         internal readonly List<Component> components = new List<Component>();
         bool active = true;
-        internal bool dontDestroyOnLoad, isPrefab, cloning, dying;
+        internal bool dontDestroyOnLoad, isPrefab, cloning, dying, pending = Player.Building;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false, false) { }
@@ -37,14 +37,14 @@ namespace UnityEngine
         public bool activeSelf { get { return active; } }
         public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
-        // In the running scene: not destroyed, not a prefab asset, not half-built by Instantiate or a scene builder.
+        // In the running scene: not destroyed, not a prefab asset, not half-built by Instantiate or a running Player.Build.
         internal bool IsLive
         {
             get
             {
-                if (destroyed || Player.Building) return false;
+                if (destroyed) return false;
                 for (Transform t = transform; t != null; t = t.parent)
-                    if (t.gameObject.isPrefab || t.gameObject.cloning || t.gameObject.dying) return false;
+                    if (t.gameObject.isPrefab || t.gameObject.cloning || t.gameObject.dying || t.gameObject.pending) return false;
                 return true;
             }
         }
