@@ -7,11 +7,11 @@ namespace Host
     public static class Program
     {
         const string Usage = "usage: host [--device DIR] [--server FILE] [--fb-users FILE] [--seed N]\n" +
-            "commands: swipe WORD | tap NAME[#n] | drag NAME DX | wait SECONDS | screen | quit";
+            "commands: swipe WORD | tap NAME[#n] | drag NAME DX | wait SECONDS | screen | tree | quit";
 
         public static int Main(string[] args)
         {
-            string run = Path.Combine(Directory.GetCurrentDirectory(), "run");
+            string run = Path.Combine(Path.GetTempPath(), "wordcross");
             string device = Path.Combine(run, "device"), server = Path.Combine(run, "server.json"), fb = null;
             int seed = 1;
             for (int i = 0; i < args.Length; i++)
@@ -28,6 +28,7 @@ namespace Host
             }
             fb = fb ?? Path.Combine(AppContext.BaseDirectory, "fb-users.sample.json");
             Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(server)));
+            Console.Error.WriteLine("device " + Path.GetFullPath(device) + ", server " + Path.GetFullPath(server) + ", facebook users " + fb);
             Console.Write(Session.Start(device, server, fb, seed));
             string line;
             while ((line = Console.ReadLine()) != null)

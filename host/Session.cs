@@ -51,8 +51,9 @@ namespace Host
         {
             string[] a = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
             if (a.Length == 0) return Screen();
-            string arg = a.Length > 1 ? a[1] : null;
+            string arg = a.Length > 1 ? a[1] : "";
             int errors = StandIns.Player.Errors.Count;
+            string head = "";
             try
             {
                 switch (a[0].ToLowerInvariant())
@@ -62,13 +63,13 @@ namespace Host
                     case "drag": Drag(arg, float.Parse(a[2], CultureInfo.InvariantCulture)); break;
                     case "wait": Frames(float.Parse(arg, CultureInfo.InvariantCulture)); break;
                     case "screen": break;
-                    case "debug": foreach (GameObject g in Scenes.Roots()) Dump(g.transform, ""); break;
+                    case "tree": foreach (GameObject g in Scenes.Roots()) Dump(g.transform, ""); break;
                     default: return "unknown command: " + a[0] + "\n";
                 }
             }
-            catch (HostError e) { Settle(); return "error: " + e.Message + "\n" + Screen(); }
+            catch (Exception e) { head = e is HostError ? "error: " + e.Message + "\n" : "exception: " + e.GetType().Name + ": " + e.Message + "\n"; }
             Settle();
-            var sb = new StringBuilder();
+            var sb = new StringBuilder(head);
             foreach (Exception e in StandIns.Player.Errors.Skip(errors)) sb.Append("exception: ").Append(e.GetType().Name).Append(": ").Append(e.Message).Append('\n');
             return sb + Screen();
         }
@@ -166,6 +167,7 @@ namespace Host
                 foreach (GameObject go in Walk(t.GetChild(i))) yield return go;
         }
 
+        // The object tree with active state, position and scale, on standard error.
         static void Dump(Transform t, string ind) { Console.Error.WriteLine(ind + t.name + " act=" + t.gameObject.activeSelf + " pos=" + t.position + " scale=" + t.localScale); for (int i = 0; i < t.childCount; i++) Dump(t.GetChild(i), ind + "  "); }
 
         public static string Path(GameObject go)
