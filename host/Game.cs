@@ -185,7 +185,7 @@ namespace Host
             DailyRewardPanel daily = Add<DailyRewardPanel>("DailyPanel", menu.transform);
             ScrollRect scroll = Add<ScrollRect>("Scroll", daily.transform);
             ((RectTransform)scroll.transform).sizeDelta = new Vector2(500, 700);
-            daily.container = scroll.content = Add<RectTransform>("Days", scroll.transform);
+            daily.container = scroll.content = Add<RectTransform>("Days", scroll.transform, typeof(Column));
             daily.dailyRewardItemPrefeb1 = Day("DayLater", "later");
             daily.dailyRewardItemPrefeb2 = Day("DayToday", null);
             daily.dailyRewardItemPrefeb3 = Day("DayClaimed", "claimed");
@@ -222,5 +222,11 @@ namespace Host
             if (status != null) { day.draw.gameObject.SetActive(false); Label("Status", day.transform, status); }
             return Fill(day);
         }
+    }
+
+    // Unity's vertical layout group: the children stand in a column, one 140-unit row apart from the top of a 700-unit view.
+    public class Column : MonoBehaviour
+    {
+        void Update() { for (int i = 0; i < transform.childCount; i++) transform.GetChild(i).localPosition = new Vector3(0, 280 - 140 * i); }
     }
 }

@@ -274,6 +274,7 @@ namespace Host
             panel.container = Go("List", panel.transform).transform;
             panel.rankItemPrefeb = Prefab<RankItem>("RankItem", typeof(Image));
             Fill(panel.rankItemPrefeb).headBack.gameObject.AddComponent<Mask>();
+            panel.rankItemPrefeb.topRankColor = panel.rankItemPrefeb.normalRankColor = Color.white;
             return panel;
         }
     }

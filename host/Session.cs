@@ -32,6 +32,8 @@ namespace Host
             return Screen();
         }
 
+        static readonly Dictionary<FieldInfo, object> firstValues = new Dictionary<FieldInfo, object>();
+
         // Unity reloads its domain between runs: every object goes and every static is set again.
         public static void Reset()
         {
@@ -40,8 +42,9 @@ namespace Host
             {
                 if (t.ContainsGenericParameters || t.Name.StartsWith("<") || t.IsEnum || t.IsInterface) continue;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, null);
-                try { t.TypeInitializer?.Invoke(null, null); } catch (Exception e) { Console.Error.WriteLine("reset " + t + ": " + e.InnerException?.Message); }
+                    // A type initializer runs once per process: plain values (numbers, strings, arrays) get back the value first seen, objects null.
+                    if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, firstValues.TryGetValue(f, out object v) ? v
+                        : firstValues[f] = f.FieldType.IsValueType || f.FieldType.IsArray || f.FieldType == typeof(string) ? f.GetValue(null) : null);
             }
             Scenes.Reset();
         }
@@ -86,6 +89,8 @@ namespace Host
         {
             StandIns.Player.Frame(Dt);
             for (float t = 0; StandIns.Player.Busy && t < SettleLimit; t += Dt) StandIns.Player.Frame(Dt);
+            // Work on other threads (the config load's tasks) runs on the wall clock: still busy, wait for it up to 5 s more.
+            for (var clock = System.Diagnostics.Stopwatch.StartNew(); StandIns.Player.Busy && clock.ElapsedMilliseconds < 5000; System.Threading.Thread.Sleep(1)) StandIns.Player.Frame(Dt);
             StandIns.Player.Frame(Dt);
         }
 

@@ -48,6 +48,7 @@ namespace WordCross.Dialog
             Sequence sequence = DOTween.Sequence();
             MainController.instance.AnimRewardForSpin(sequence, reward, spinItem);
             sequence.AppendCallback(Close);
+            sequence.AppendCallback(MainController.instance.HandleMissionFinished);
         }
     }
 }
