@@ -1,6 +1,4 @@
-using System.IO;
 using Xunit;
-using Xunit.Abstractions;
 using WordCross.Model;
 using WordCross.Plugin;
 
@@ -105,7 +103,6 @@ namespace WordCross.Tests
         {
             PlayAt(147);
             Run("tap Close", "tap CloseMenu"); // the offer and the daily reward opened by themselves
-            File.WriteAllText("/tmp/ta-screen.txt", Screen);
             Run("swipe STOP", "swipe SPOT", "swipe TOP");
             Assert.Contains("dialog: BALANCE_FOR_THEME_5", Screen);
             Run("tap NextChapterWithAds");
