@@ -94,15 +94,15 @@ namespace WordCross.Tests
         public void RemindersAreScheduledForTheNextDaysAndClearedWhenSwitchedOff()
         {
             PlayAt(1);
-            Run("tap Menu", "tap Notification");
-            Assert.Empty(LocalNotification.Scheduled);
-            Assert.DoesNotContain("Notification/On", Screen);
-            Run("tap Notification");
+            Run("tap Menu", "tap Notification", "tap Notification");
             Assert.Contains("Notification/On", Screen);
             var days = LocalNotification.Scheduled.Where(n => n.Id > 100).OrderBy(n => n.Id).ToList();
             Assert.Equal(new[] { 101, 102, 103 }, days.Select(n => n.Id));
             Assert.InRange(days[1].DelayMs - days[0].DelayMs, 86399000, 86401000);
             Assert.All(days, n => Assert.False(string.IsNullOrEmpty(n.Message)));
+            Run("tap Notification");
+            Assert.DoesNotContain("Notification/On", Screen);
+            Assert.Empty(LocalNotification.Scheduled);
         }
 
         [Fact]
