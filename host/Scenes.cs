@@ -27,8 +27,8 @@ namespace Host
 
         public static void Register()
         {
-            SceneManager.Register(0, Home, "Home");
-            SceneManager.Register(1, Game, "Game");
+            SceneManager.Register(0, Home);
+            SceneManager.Register(1, Game);
         }
 
         // ---------- building blocks ----------

@@ -135,7 +135,7 @@ namespace Host
             ScrollRect sr = go.GetComponent<ScrollRect>();
             if (sr != null && sr.content != null) sr.content.anchoredPosition += new Vector2(dx, 0);
             StandIns.Player.Frame(Dt);
-            foreach (IEndDragHandler h in go.GetComponents<IEndDragHandler>()) h.OnEndDrag(new PointerEventData(null));
+            foreach (IEndDragHandler h in go.GetComponents<IEndDragHandler>()) h.OnEndDrag(new PointerEventData());
         }
 
         public static GameObject Find(string name, Func<GameObject, bool> ok = null)

@@ -75,11 +75,10 @@ public class FacebookController : MonoBehaviour {
     }
 
     void HandleOnSynced() {
-        FirebaseUser firebaseUser = FirebaseAuth.DefaultInstance.CurrentUser;
         User user = new User {
             facebookId = FacebookPlugin.GetInstance().GetFacebookId(),
             firebaseId = FirebasePlugin.GetInstance().GetFirebaseId(),
-            name = firebaseUser == null ? null : firebaseUser.DisplayName
+            name = FirebaseAuth.DefaultInstance.CurrentUser.DisplayName
         };
         if (AccountManager.OnBindFirebaseUserEvent != null) {
             AccountManager.OnBindFirebaseUserEvent(user);

@@ -12,15 +12,10 @@ namespace DG.Tweening
     public delegate T DOGetter<out T>();
     public delegate void DOSetter<in T>(T pNewValue);
 
-    public enum Ease
-    {
-        Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic,
-        InQuart, OutQuart, InOutQuart, InQuint, OutQuint, InOutQuint, InExpo, OutExpo, InOutExpo, InCirc, OutCirc, InOutCirc,
-        InElastic, OutElastic, InOutElastic, InBack, OutBack, InOutBack, InBounce, OutBounce, InOutBounce, Flash, InFlash, OutFlash, InOutFlash
-    }
-    public enum PathType { Linear, CatmullRom }
-    public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum Ease { Linear, OutQuad, OutQuint, InCirc, InBack, OutBack }
+    public enum PathType { CatmullRom }
+    public enum PathMode { Full3D }
+    public enum RotateMode { Fast, LocalAxisAdd }
 
     public abstract class Tween
     {
@@ -187,33 +182,25 @@ namespace DG.Tweening
 
     static class Eases
     {
-        // Real curves for the Sine..Back families; Elastic, Bounce and Flash fall back to OutQuad.
+        // An Out ease mirrors its In curve.
         internal static float Eval(Ease ease, float t)
         {
             if (t <= 0f) return 0f;
             if (t >= 1f) return 1f;
             if (ease == Ease.Linear) return t;
             string n = ease.ToString();
-            string family = n.StartsWith("InOut") ? n.Substring(5) : n.StartsWith("In") ? n.Substring(2) : n.StartsWith("Out") ? n.Substring(3) : "";
-            if (float.IsNaN(In(family, t))) return 1f - (1f - t) * (1f - t);
-            if (n.StartsWith("InOut")) return t < 0.5f ? In(family, 2f * t) / 2f : 1f - In(family, 2f - 2f * t) / 2f;
-            if (n.StartsWith("In")) return In(family, t);
-            return 1f - In(family, 1f - t);
+            if (n.StartsWith("In")) return In(n.Substring(2), t);
+            return 1f - In(n.Substring(3), 1f - t);
         }
 
         static float In(string family, float t)
         {
             switch (family)
             {
-                case "Sine": return (float)(1 - Math.Cos(t * Math.PI / 2));
                 case "Quad": return t * t;
-                case "Cubic": return t * t * t;
-                case "Quart": return t * t * t * t;
                 case "Quint": return t * t * t * t * t;
-                case "Expo": return t == 0f ? 0f : (float)Math.Pow(2, 10 * t - 10);
                 case "Circ": return (float)(1 - Math.Sqrt(1 - t * t));
-                case "Back": return 2.70158f * t * t * t - 1.70158f * t * t;
-                default: return float.NaN;
+                default: return 2.70158f * t * t * t - 1.70158f * t * t; // Back
             }
         }
     }
@@ -244,8 +231,7 @@ namespace DG.Tweening
         // LocalAxisAdd turns by endValue; Fast turns the short way to endValue.
         public static Tweener DOLocalRotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
-            Func<Vector3, Vector3> end = s => mode == RotateMode.LocalAxisAdd || mode == RotateMode.WorldAxisAdd ? s + endValue
-                : mode == RotateMode.FastBeyond360 ? endValue
+            Func<Vector3, Vector3> end = s => mode == RotateMode.LocalAxisAdd ? s + endValue
                 : s + new Vector3(Turn(s.x, endValue.x), Turn(s.y, endValue.y), Turn(s.z, endValue.z));
             return DOTween.Make(t, () => t.localEulerAngles, v => t.localEulerAngles = v, end, V3, duration);
         }
@@ -266,8 +252,8 @@ namespace DG.Tweening
             }, duration);
         }
 
-        // Moves the world position from where it is through the waypoints at constant speed.
-        public static Tweener DOPath(this Transform t, Vector3[] path, float duration, PathType pathType = PathType.Linear, PathMode mode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null)
+        // Moves the world position from where it is along a Catmull-Rom curve through the waypoints at constant speed.
+        public static Tweener DOPath(this Transform t, Vector3[] path, float duration, PathType pathType, PathMode mode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null)
         {
             List<Vector3> line = null;
             float[] lengths = null;
@@ -275,7 +261,7 @@ namespace DG.Tweening
             tw.startup = () =>
             {
                 Vector3[] all = new[] { t.position }.Concat(path).ToArray();
-                line = pathType == PathType.CatmullRom ? iTween.GetSmoothPoints(all, resolution) : all.ToList();
+                line = iTween.GetSmoothPoints(all, resolution);
                 lengths = new float[line.Count];
                 for (int i = 1; i < line.Count; i++) lengths[i] = lengths[i - 1] + (line[i] - line[i - 1]).magnitude;
             };

@@ -11,7 +11,7 @@ namespace Facebook.Unity
     public delegate void InitDelegate();
     public delegate void HideUnityDelegate(bool isUnityShown);
     public delegate void FacebookDelegate<T>(T result) where T : IResult;
-    public enum HttpMethod { GET, POST, DELETE }
+    public enum HttpMethod { GET }
 
     public interface IResult
     {
@@ -20,7 +20,7 @@ namespace Facebook.Unity
         string RawResult { get; }
         bool Cancelled { get; }
     }
-    public interface ILoginResult : IResult { AccessToken AccessToken { get; } }
+    public interface ILoginResult : IResult { }
     public interface IGraphResult : IResult { }
     public interface IShareResult : IResult { }
     public interface IAppRequestResult : IResult { }
@@ -31,7 +31,6 @@ namespace Facebook.Unity
         public IDictionary<string, object> ResultDictionary { get; set; }
         public string RawResult { get; set; }
         public bool Cancelled { get; set; }
-        public AccessToken AccessToken { get; set; }
 
         internal static Result Of(JObject json) => new Result
         {
@@ -92,7 +91,6 @@ namespace Facebook.Unity
                 var token = new AccessToken { UserId = id, TokenString = "token:" + id, ExpirationTime = DateTime.UtcNow.AddDays(60) };
                 System.IO.File.WriteAllText(AccessToken.File, JsonConvert.SerializeObject(token));
                 result = Result.Of(new JObject { ["user_id"] = id, ["access_token"] = token.TokenString });
-                result.AccessToken = token;
             }
             UnityEngine.Debug.Log("[Facebook] login: " + (result.Error ?? result.RawResult));
             callback?.Invoke(result);

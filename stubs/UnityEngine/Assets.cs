@@ -22,8 +22,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] data;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { data = System.Text.Encoding.UTF8.GetBytes(text); }
         internal TextAsset(byte[] data) { this.data = data; }
         public string text { get { return System.Text.Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); } }
         public override string ToString() { return text; }
@@ -31,7 +29,6 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
         public static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)Copier.NewInstance(type);
@@ -82,7 +79,6 @@ namespace UnityEngine
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
         internal static void Clear() { cache.Clear(); }
 
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
         public static Object Load(string path, Type type)
         {
@@ -121,7 +117,6 @@ namespace UnityEngine
         }
 
         public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
-        public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
         public Object LoadAsset(string name, Type type) { return AssetFiles.Load(AssetFiles.Find(folder, Path.GetFileName(name)), type); }
     }
 
@@ -183,13 +178,8 @@ namespace UnityEngine
         }
         internal static void Clear() { data = null; loadedFrom = null; }
 
-        static void Set(string key, JToken value) { Data[key] = value; Save(); }
-        public static void SetInt(string key, int value) { Set(key, new JValue(value)); }
-        public static void SetString(string key, string value) { Set(key, new JValue(value ?? "")); }
-
-        static JToken Get(string key, JTokenType type) { JToken t = Data[key]; return t != null && t.Type == type ? t : null; }
-        public static int GetInt(string key, int defaultValue = 0) { JToken t = Get(key, JTokenType.Integer); return t == null ? defaultValue : (int)t; }
-        public static string GetString(string key, string defaultValue = "") { JToken t = Get(key, JTokenType.String); return t == null ? defaultValue : (string)t; }
+        public static void SetString(string key, string value) { Data[key] = new JValue(value ?? ""); Save(); }
+        public static string GetString(string key, string defaultValue = "") { JToken t = Data[key]; return t != null && t.Type == JTokenType.String ? (string)t : defaultValue; }
         public static bool HasKey(string key) { return Data[key] != null; }
         public static void DeleteAll() { Data.RemoveAll(); Save(); }
         public static void Save() { File.WriteAllText(loadedFrom ?? Settings.DeviceFile("prefs.json"), Data.ToString()); }

@@ -1,6 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine): Time, Debug, Random, Input, Camera, Screen, Application, SystemInfo, attributes; not the real engine.
+// Stand-in for the Unity engine (UnityEngine): Time, Debug, Random, Input, Camera, Application, SystemInfo, attributes; not the real engine.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using StandIns;
@@ -12,15 +11,14 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static int frameCount { get; internal set; }
-        public static float timeScale { get; set; } = 1f;
 
         internal static void Advance(float dt)
         {
-            deltaTime = dt * timeScale;
+            deltaTime = dt;
             time += deltaTime;
             frameCount++;
         }
-        internal static void Clear() { deltaTime = time = 0; frameCount = 0; timeScale = 1f; }
+        internal static void Clear() { deltaTime = time = 0; frameCount = 0; }
     }
 
     // Writes to standard error.
@@ -37,17 +35,14 @@ namespace UnityEngine
     {
         static System.Random rng = new System.Random();
         public static void InitState(int seed) { rng = new System.Random(seed); }
-        // Integer range excludes max; float range includes both ends.
+        // The range excludes max.
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
-        public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
-        public static float value { get { return (float)rng.NextDouble(); } }
     }
 
     // Input the host sets; Down/Up answer true during exactly the frame after the change.
     public static class Input
     {
         static bool held, downPending, upPending, downNow, upNow;
-        static readonly HashSet<string> keysUpPending = new HashSet<string>(), keysUpNow = new HashSet<string>();
         public static Vector3 mousePosition { get; set; }
 
         public static void SetMouse(Vector3 position, bool down)
@@ -57,20 +52,16 @@ namespace UnityEngine
             held = down;
             if (down) downPending = true; else upPending = true;
         }
-        public static void SetKeyUp(string key) { keysUpPending.Add(key.ToLowerInvariant()); }
 
         public static bool GetMouseButton(int button) { return button == 0 && (held || downNow); }
         public static bool GetMouseButtonDown(int button) { return button == 0 && downNow; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && upNow; }
-        public static bool GetKeyUp(string key) { return keysUpNow.Contains(key.ToLowerInvariant()); }
+        // A phone has no keyboard: the host presses no keys, so no key is ever released.
+        public static bool GetKeyUp(string key) { return false; }
 
-        internal static void BeginFrame()
-        {
-            downNow = downPending; upNow = upPending; downPending = upPending = false;
-            keysUpNow.Clear(); keysUpNow.UnionWith(keysUpPending); keysUpPending.Clear();
-        }
-        internal static void EndFrame() { downNow = upNow = false; keysUpNow.Clear(); }
-        internal static void Clear() { held = downPending = upPending = false; EndFrame(); keysUpPending.Clear(); mousePosition = Vector3.zero; }
+        internal static void BeginFrame() { downNow = downPending; upNow = upPending; downPending = upPending = false; }
+        internal static void EndFrame() { downNow = upNow = false; }
+        internal static void Clear() { held = downPending = upPending = false; EndFrame(); mousePosition = Vector3.zero; }
     }
 
     // Screen coordinates are world coordinates in this stand-in.
@@ -85,13 +76,6 @@ namespace UnityEngine
             }
         }
         public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
-    }
-
-
-    public static class Screen
-    {
-        public static int width { get; set; } = 720;
-        public static int height { get; set; } = 1280;
     }
 
     public static class Application
@@ -128,8 +112,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1;
+        public Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
     }
 }

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using StandIns;
 
 namespace UnityEngine
@@ -17,8 +16,6 @@ namespace UnityEngine
         bool active = true;
         internal bool dontDestroyOnLoad, isPrefab, cloning, dying, pending = Player.Building;
 
-        public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, false, false) { }
         public GameObject(string name, params Type[] components) : this(name, components.Contains(typeof(RectTransform)), false)
         {
             foreach (Type t in components) if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
@@ -75,8 +72,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1 })
-                    if (req != null && req != typeof(RectTransform) && GetComponent(req) == null) AddComponent(req);
+                if (rc.m_Type0 != typeof(RectTransform) && GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
             if (typeof(Transform).IsAssignableFrom(type) || RequiresRect(type))
             {
                 if (type == typeof(RectTransform) || RequiresRect(type)) MakeRect();
@@ -90,8 +86,7 @@ namespace UnityEngine
 
         static bool RequiresRect(Type type)
         {
-            return type.GetCustomAttributes(typeof(RequireComponent), true).Cast<RequireComponent>()
-                .Any(r => r.m_Type0 == typeof(RectTransform) || r.m_Type1 == typeof(RectTransform));
+            return type.GetCustomAttributes(typeof(RequireComponent), true).Cast<RequireComponent>().Any(r => r.m_Type0 == typeof(RectTransform));
         }
 
         void MakeRect()
@@ -107,23 +102,17 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
-        public Component GetComponent(string type) { return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type); }
         public T[] GetComponents<T>() { return components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray(); }
         public Component[] GetComponents(Type type) { return components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray(); }
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
 
         public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) { return GetComponentsInChildren(type, includeInactive).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
-        public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
         {
             return transform.SelfAndDescendants(!includeInactive).SelectMany(t => t.gameObject.GetComponents(type)).ToArray();
         }
 
         public T GetComponentInParent<T>(bool includeInactive = false) { return GetComponentsInParent<T>(includeInactive).FirstOrDefault(); }
-        public Component GetComponentInParent(Type type, bool includeInactive = false) { return GetComponentsInParent(type, includeInactive).FirstOrDefault(); }
         public T[] GetComponentsInParent<T>(bool includeInactive = false) { return GetComponentsInParent(typeof(T), includeInactive).Cast<T>().ToArray(); }
         public Component[] GetComponentsInParent(Type type, bool includeInactive = false)
         {
@@ -132,29 +121,5 @@ namespace UnityEngine
                 if (includeInactive || t.gameObject.activeInHierarchy) found.AddRange(t.gameObject.GetComponents(type));
             return found.ToArray();
         }
-
-        // Calls the named method on every MonoBehaviour of this object, as Unity's messages do.
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool received = false;
-            foreach (Component c in components.ToList())
-            {
-                if (!(c is MonoBehaviour) || c.destroyed) continue;
-                MethodInfo m = MonoBehaviour.FindMethod(c.GetType(), methodName, value == null ? -1 : 1);
-                if (m == null) continue;
-                received = true;
-                object[] args = m.GetParameters().Length == 0 ? null : new[] { value };
-                Player.Call(() => m.Invoke(c, args));
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
-        }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-        public static GameObject Find(string name)
-        {
-            return All().FirstOrDefault(g => g.IsLive && g.activeInHierarchy && (g.name == name || g.transform.Path().EndsWith("/" + name.TrimStart('/'))));
-        }
     }
-
-    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 }

@@ -1,10 +1,10 @@
 // Stand-in for the Unity engine (UnityEngine): 2D colliders answering point tests; not the real engine.
 namespace UnityEngine
 {
-    public class Collider2D : Behaviour
+    public abstract class Collider2D : Behaviour
     {
         public Vector2 offset;
-        public virtual bool OverlapPoint(Vector2 point) { return false; }
+        public abstract bool OverlapPoint(Vector2 point);
     }
 
     public class CircleCollider2D : Collider2D

@@ -1,13 +1,12 @@
 // Stand-in for the Unity engine (UnityEngine): Transform and RectTransform (hierarchy, sibling order, local/world space); not the real engine.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] Transform parentT;
         [NonSerialized] internal List<Transform> children = new List<Transform>();
@@ -28,7 +27,6 @@ namespace UnityEngine
         public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
         public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
 
         internal IEnumerable<Transform> SelfAndDescendants(bool activeOnly = false)
@@ -38,7 +36,6 @@ namespace UnityEngine
             foreach (Transform c in children.ToList())
                 foreach (Transform d in c.SelfAndDescendants(activeOnly)) yield return d;
         }
-        internal string Path() { return (parentT == null ? "" : parentT.Path()) + "/" + name; }
 
         // Links under a parent without keeping world values or running lifecycle (used while building clones).
         internal void AttachTo(Transform p)
@@ -77,18 +74,6 @@ namespace UnityEngine
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
-        // Finds a child by name or by a path of names "a/b".
-        public Transform Find(string n)
-        {
-            Transform t = this;
-            foreach (string part in n.Split('/'))
-            {
-                t = t.children.FirstOrDefault(c => c.name == part);
-                if (t == null) return null;
-            }
-            return t;
-        }
-
         public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
         public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
         public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
@@ -104,7 +89,6 @@ namespace UnityEngine
             get { return parentT == null ? m_LocalRotation : parentT.rotation * m_LocalRotation; }
             set { m_LocalRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
         }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale { get { return parentT == null ? m_LocalScale : Vector3.Scale(parentT.lossyScale, m_LocalScale); } }
 
 
@@ -124,64 +108,38 @@ namespace UnityEngine
         public void Rotate(float x, float y, float z) { m_LocalRotation = m_LocalRotation * Quaternion.Euler(x, y, z); }
     }
 
-    // A UI transform: a rectangle of sizeDelta placed by anchors and pivot inside the parent's rectangle.
+    // A UI transform: a rectangle of sizeDelta around its local position (anchors and pivot at the centre, as nothing sets them).
     public sealed class RectTransform : Transform
     {
-        Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f), m_AnchorMax = new Vector2(0.5f, 0.5f);
-        Vector2 m_SizeDelta = new Vector2(100f, 100f), m_Pivot = new Vector2(0.5f, 0.5f);
-
-        public Vector2 anchorMin { get { return m_AnchorMin; } set { Vector2 a = anchoredPosition; m_AnchorMin = value; anchoredPosition = a; } }
-        public Vector2 anchorMax { get { return m_AnchorMax; } set { Vector2 a = anchoredPosition; m_AnchorMax = value; anchoredPosition = a; } }
-        public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
-        public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
-
-        Rect ParentRect { get { return parent is RectTransform p ? p.rect : new Rect(0, 0, 0, 0); } }
-
-        // Where the anchors put this rectangle's pivot in the parent's local space.
-        Vector2 AnchorReference
-        {
-            get
-            {
-                Rect pr = ParentRect;
-                Vector2 a = m_AnchorMin + Vector2.Scale(m_AnchorMax - m_AnchorMin, m_Pivot);
-                return new Vector2(pr.x + pr.width * a.x, pr.y + pr.height * a.y);
-            }
-        }
+        public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
 
         public Vector2 anchoredPosition
         {
-            get { return (Vector2)localPosition - AnchorReference; }
-            set { Vector2 v = value + AnchorReference; localPosition = new Vector3(v.x, v.y, localPosition.z); }
+            get { return localPosition; }
+            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
 
-        public Rect rect
-        {
-            get
-            {
-                Rect pr = ParentRect;
-                Vector2 size = m_SizeDelta + Vector2.Scale(new Vector2(pr.width, pr.height), m_AnchorMax - m_AnchorMin);
-                return new Rect(-m_Pivot.x * size.x, -m_Pivot.y * size.y, size.x, size.y);
-            }
-        }
+        public Rect rect { get { return new Rect(-sizeDelta.x / 2f, -sizeDelta.y / 2f, sizeDelta.x, sizeDelta.y); } }
 
+        // Moving one corner resizes the rectangle and leaves the other corner in place.
         public Vector2 offsetMin
         {
-            get { return anchoredPosition - Vector2.Scale(m_SizeDelta, m_Pivot); }
+            get { return anchoredPosition - sizeDelta / 2f; }
             set
             {
                 Vector2 d = value - offsetMin;
-                m_SizeDelta -= d;
-                anchoredPosition += Vector2.Scale(d, Vector2.one - m_Pivot);
+                sizeDelta -= d;
+                anchoredPosition += d / 2f;
             }
         }
         public Vector2 offsetMax
         {
-            get { return anchoredPosition + Vector2.Scale(m_SizeDelta, Vector2.one - m_Pivot); }
+            get { return anchoredPosition + sizeDelta / 2f; }
             set
             {
                 Vector2 d = value - offsetMax;
-                m_SizeDelta += d;
-                anchoredPosition += Vector2.Scale(d, m_Pivot);
+                sizeDelta += d;
+                anchoredPosition += d / 2f;
             }
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animator: records the state and bools and runs the clip events a scene registered; not the real engine.
+// Stand-in for Unity's Animator: records bools and runs the clip events a scene registered; not the real engine.
 using System;
 using System.Collections.Generic;
 using StandIns;
@@ -32,9 +32,6 @@ namespace UnityEngine
         // Kept by Instantiate's copy, with targets remapped into the clone.
         public List<ClipEvent> clipEvents = new List<ClipEvent>();
         [NonSerialized] Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        [NonSerialized] string state;
-
-        public string currentState { get { return state; } }
 
         // Registered by the host's scenes. A null target means this animator's GameObject (SendMessage-like).
         public void AddEvent(string stateOrTrigger, Object target, string methodName, float time = 0f)
@@ -44,7 +41,6 @@ namespace UnityEngine
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
-            state = stateName;
             Begin(stateName);
         }
 

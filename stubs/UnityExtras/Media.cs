@@ -51,8 +51,6 @@ namespace UnityEngine
             }
         }
 
-        public Vector3 GetPosition(int index) { return points[index]; }
-
         public void SetPositions(Vector3[] positions)
         {
             for (int i = 0; i < positions.Length && i < points.Count; i++) points[i] = positions[i];

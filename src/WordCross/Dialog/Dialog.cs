@@ -30,7 +30,7 @@ namespace WordCross.Dialog
 
         public void Close()
         {
-            if (DialogController.instance != null && DialogController.instance.current == this)
+            if (DialogController.instance.current == this)
             {
                 DialogController.instance.current = null;
             }

@@ -3,8 +3,8 @@ using UnityEngine;
 namespace WordCross.Dialog
 {
     /// <summary>
-    /// Opens dialogs from their prefabs; dialogPrefabs is indexed by the DialogType value (a null
-    /// slot is a type never shown). Dialogs are made under this object.
+    /// Opens dialogs from their prefabs; dialogPrefabs is indexed by the DialogType value (a slot
+    /// may be empty for a type never shown). Dialogs are made under this object.
     /// </summary>
     public class DialogController : MonoBehaviour
     {
@@ -26,14 +26,7 @@ namespace WordCross.Dialog
                 current.Close();
             }
 
-            Dialog prefab = (int)type < dialogPrefabs.Length ? dialogPrefabs[(int)type] : null;
-            if (prefab == null)
-            {
-                Debug.LogWarning("No dialog prefab for " + type);
-                return;
-            }
-
-            current = Instantiate(prefab, transform);
+            current = Instantiate(dialogPrefabs[(int)type], transform);
             current.dialogType = type;
             current.gameObject.SetActive(true);
             Debug.Log("ShowDialog:" + type);

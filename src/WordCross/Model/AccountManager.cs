@@ -74,10 +74,6 @@ namespace WordCross.Model
 
         public void UpdateExpireTime()
         {
-            if (account == null && LoadAccount() == null)
-            {
-                CreateAccount();
-            }
             account.expire = TimeUtil.CurrentTimeSeconds() + EXPIRE_SECONDS;
             Prefs.Save("account", account);
         }

@@ -25,7 +25,6 @@ namespace WordCross.Storage
         private Action onSynced;
 
         public int Code { get; private set; }
-        public bool Processing { get; private set; }
         public DataSet Stash { get; private set; }
 
         public SyncDataCoroutine(Action onSynced)
@@ -35,7 +34,6 @@ namespace WordCross.Storage
 
         public IEnumerator Execute()
         {
-            Processing = true;
             Debug.LogWarning("====[Start]同步账号数据");
 
             Task<DataSnapshot> taskRead = FirebasePlugin.GetInstance().AsyncReadFirebaseUsers(FirebasePlugin.GetInstance().GetFirebaseId());
@@ -43,7 +41,6 @@ namespace WordCross.Storage
             if (!ActionUtils.LogTaskCompletion(taskRead, "AsyncReadFirebaseUsers"))
             {
                 Code = ERR_READ_ACCOUNT;
-                Processing = false;
                 yield break;
             }
 
@@ -61,7 +58,6 @@ namespace WordCross.Storage
                 ((FBSelectProgressDialog)DialogController.instance.current).LoadData(this);
             }
             Debug.LogWarning("====[Close]同步账号数据");
-            Processing = false;
         }
 
         /// <summary>
