@@ -280,6 +280,7 @@ public class HomeController : BaseController {
         Music.instance.UpdateSetting();
 
         Sound.instance.UpdateSetting();
+        NotifyController.instance.UpdateSetting();
 
 
         int chapterIndex = MissionManager.GetInstance().GetCurrMissionIndex();

@@ -74,10 +74,14 @@ namespace WordCross.Tests
             Run("tap Hint");
             Assert.Contains("board: D O _", Screen);
             Assert.Contains("coinText: 75", Screen);
-            PlayerManager.GetInstance().DeductGold(60);
+            Start();
+            Run("tap Play", "tap Hint"); // both letters were saved; the third completes DOG
+            Assert.Contains("board: D O G", Screen);
+            Assert.True(MissionManager.GetInstance().GetMission().IsFinished("dog"));
+            PlayerManager.GetInstance().DeductGold(30);
             Run("tap Hint");
             Assert.Contains("dialog: SHOP", Screen);
-            Assert.Contains("board: D O _", Screen);
+            Assert.Contains("coinText: 20", Screen);
         }
 
         [Fact]

@@ -12,14 +12,14 @@ namespace WordCross.Tests
         [Fact]
         public void StarOnACellPaysWhenItOpensAndTheSpinDialogClaims()
         {
-            // Level 5 (index 4) holds the first scheduled star; with seed 1 it is two free hints.
+            // Level 5 (index 4) holds the first scheduled star; with seed 1 it is 21 coins after an ad.
             Assert.Contains("board: _ * _ _ _", PlayAt(4));
             Run("swipe HEART");
             Assert.Contains("dialog: SPIN", Screen);
-            Assert.Contains("SPIN(Clone)/Reward/count: ×2", Screen);
-            Assert.Contains("Hint/Free: 2", Screen);
-            Assert.Equal(2, Player.Hint);
+            Assert.Contains("SPIN(Clone)/Reward/count: ×21", Screen);
+            Assert.Contains("coinText: 100", Screen);
             Run("tap Claim");
+            Assert.Contains("coinText: 121", Screen);
             Assert.Contains("dialog: none", Screen);
             Assert.DoesNotContain("*", Screen.Substring(Screen.IndexOf("board:")));
         }

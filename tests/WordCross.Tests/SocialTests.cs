@@ -71,35 +71,41 @@ namespace WordCross.Tests
         }
 
         [Fact]
-        public void RankPanelListsFriendsWithSelfAndTheResultShowsTheNeighbour()
+        public void RankPanelListsFriendsWithSelfAndTheResultShowsTheNearestNeighbour()
         {
-            Users(Fb("u2"));
-            string bob = Path.Combine(Dir, "bob");
-            Start(bob);
-            Advance(2);
-            Start(bob);
-            Run("tap Facebook");
-            Users(Fb("u1"));
+            string users = "{\"login\":\"{0}\",\"users\":{\"u1\":{\"name\":\"Ann\",\"friends\":[\"u2\",\"u3\"]},"
+                + "\"u2\":{\"name\":\"Bob\",\"friends\":[\"u1\"]},\"u3\":{\"name\":\"Cid\",\"friends\":[\"u1\"]}}}";
+            foreach (var (login, levels) in new[] { ("u2", 2), ("u3", 4) })
+            {
+                Users(users.Replace("{0}", login));
+                string device = Path.Combine(Dir, login);
+                Start(device);
+                Advance(levels);
+                Start(device);
+                Run("tap Facebook");
+            }
+            Users(users.Replace("{0}", "u1"));
             Start();
-            Run("tap Menu", "tap FacebookLogin", "tap Menu", "tap RANK");
-            int b = Screen.IndexOf("nameText: Bob"), a = Screen.IndexOf("nameText: Ann");
-            Assert.True(b >= 0 && a > b, Screen);
-            Assert.Contains("scoreText: Level.<size=40>3</size>", Screen);
-            Run("tap CloseMenu", "swipe CAT", "swipe ACT");
+            Run("swipe CAT", "swipe ACT", "tap NextLevel", "tap Menu", "tap FacebookLogin", "tap Menu", "tap RANK");
+            Assert.Matches("(?s)nameText: Cid.*Level.<size=40>5</size>.*nameText: Bob.*nameText: Ann", Screen);
+            Start();
+            Run("tap Rank"); // the home screen, before any level is loaded
+            Assert.Matches("(?s)nameText: Cid.*nameText: Bob.*nameText: Ann.*Level.<size=40>2</size>", Screen);
+            Run("tap Close", "tap Play", "swipe DOG", "swipe GOD");
             Assert.Contains("mePosition/RankPlayer(Clone)/name: Ann", Screen);
             Assert.Contains("rpPosition/RankPlayer(Clone)/name: Bob", Screen);
         }
 
         [Fact]
-        public void RemindersAreScheduledForTheNextDaysAndClearedWhenSwitchedOff()
+        public void RemindersAreScheduledAtStartForTheNextDaysAndClearedWhenSwitchedOff()
         {
             PlayAt(1);
-            Run("tap Menu", "tap Notification", "tap Notification");
-            Assert.Contains("Notification/On", Screen);
             var days = LocalNotification.Scheduled.Where(n => n.Id > 100).OrderBy(n => n.Id).ToList();
             Assert.Equal(new[] { 101, 102, 103 }, days.Select(n => n.Id));
             Assert.InRange(days[1].DelayMs - days[0].DelayMs, 86399000, 86401000);
             Assert.All(days, n => Assert.False(string.IsNullOrEmpty(n.Message)));
+            Run("tap Menu");
+            Assert.Contains("Notification/On", Screen);
             Run("tap Notification");
             Assert.DoesNotContain("Notification/On", Screen);
             Assert.Empty(LocalNotification.Scheduled);

@@ -366,9 +366,7 @@ namespace WordCross.Model
 				var index = min.Positions [i];
 				if (this.Cells [index].state == CellState.NORMAL)
 				{
-					// An auto hint marks the cell COMPLETE, while manual hints and lightning use
-					// HINT; only HINT cells are saved as hints.
-					this.Cells [index].state = CellState.COMPLETE;
+					this.Cells [index].state = CellState.HINT;
 					this.CurrHintCount++;
 					return this.Cells [index];
 				}

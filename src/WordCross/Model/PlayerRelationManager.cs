@@ -282,14 +282,14 @@ namespace WordCross.Model
         public PlayerFriend GetSelfPlayerFriend()
         {
             PlayerEntity playerEntity = PlayerManager.GetInstance().GetPlayer();
-            Mission mission = MissionManager.GetInstance().GetMission();
+            int currMissionIndex = MissionManager.GetInstance().GetCurrMissionIndex();
 
 
             return new PlayerFriend() {
                 firebaseId = playerEntity.firebaseId,
                 facebookId = playerEntity.facebookId,
                 nickname = playerEntity.Nickname,
-                currMissionIndex = mission.CurrMissionIndex
+                currMissionIndex = currMissionIndex
             };
         }
 
@@ -298,7 +298,8 @@ namespace WordCross.Model
 
         /// <summary>
         /// Friends at or beyond `mission` go to the right slot and the rest to the left. Each slot
-        /// keeps the last friend enumerated and stays null when none match.
+        /// keeps the nearest friend (the highest level below, the lowest at or above) and stays
+        /// null when none match.
         /// </summary>
         public PlayerFriend[] GetLeftAndRightPlayerFriends(int score, int mission)
         {
@@ -314,11 +315,15 @@ namespace WordCross.Model
             {
                 if (friend.currMissionIndex >= mission)
                 {
+                    if (friend.currMissionIndex >= rightScore)
+                        continue;
                     rightScore = friend.currMissionIndex;
                     rightFriend = friend;
                 }
                 else
                 {
+                    if (friend.currMissionIndex <= leftScore)
+                        continue;
                     leftScore = friend.currMissionIndex;
                     leftFriend = friend;
                 }
