@@ -107,7 +107,7 @@ public class BankPanel : MonoBehaviour
         }
         else if (score < 500)
         {
-            target = min + (max - min) / 500 * score;
+            target = mid + (max - mid) / 250 * (score - 250);
             progress2.sprite = full;
             progress3.sprite = empty;
         }

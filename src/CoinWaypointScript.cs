@@ -76,7 +76,7 @@ public class CoinWaypointScript : MonoBehaviour {
         Sequence s = DOTween.Sequence();
         s.Append(des.transform.DOPunchPosition(new Vector3(0, 20, 0), 0.4f, 10, 0.6f)).InsertCallback(0.2f,() =>
         {
-            DOTween.To(() => score, x => { score += 1; coin.text = score + string.Empty; }, 10, 0.4f);
+            DOTween.To(() => score, x => { score = x; coin.text = score + string.Empty; }, 10, 0.4f);
         }).AppendCallback(()=> 
         {
             shake = false;

@@ -92,7 +92,7 @@ public class ExtraWordsButton : MonoBehaviour
             Sequence sequence = DOTween.Sequence();
             Image coinObject = Instantiate(extraWordCoinPrefeb);
             coinObject.transform.SetParent(transform, false);
-            coinObject.transform.localPosition = basePoint;
+            coinObject.transform.localPosition = Vector3.zero;
             // Draws coins behind the button's other children.
             coinObject.transform.SetAsFirstSibling();
             sequence.Append(coinObject.transform.DOPath(wayPoints.ToArray(), 0.4f, PathType.CatmullRom).SetDelay(i * 0.4f)).

@@ -24,11 +24,11 @@ public class HowtoPlayScroll : MonoBehaviour,IEndDragHandler
 	}
 	public void OnEndDrag (PointerEventData eventData)
 	{
-		// Pages lie at x = -index * delta, so the absolute offset measures progress through the
-		// pages, clamped to 0..delta * size.
-		float value = Mathf.Abs(content.anchoredPosition.x);
+		// Pages lie at x = -index * delta, so the negated offset measures progress through the
+		// pages, clamped to 0..delta * (size - 1), the last page.
+		float value = -content.anchoredPosition.x;
         value = Mathf.Max(0, value);
-        value = Mathf.Min(delta * size, value);
+        value = Mathf.Min(delta * (size - 1), value);
 
         Debug.Log(value);
 
@@ -36,7 +36,6 @@ public class HowtoPlayScroll : MonoBehaviour,IEndDragHandler
         // 900 falls under 939, so page 1.
         float tmp = delta / 2;
 		int target = -1;
-		// The loop stops at six pages, so an offset past the sixth threshold leaves target at -1.
 		for (int i = 0; i < 6; i++)
 		{
 			if (value <= tmp)

@@ -71,9 +71,9 @@ public class ProgressTrack : MonoBehaviour {
         }
         else if (score < 500)
         {
-            // Above 250 the offset scales over the whole 0..500 range. Example: min 0, max 300,
-            // score 400 gives 0 + 300 / 500 * 400 = 240.
-            target = min + (max - min) / 500 * score;
+            // Above 250 the offset runs from mid to max. Example: mid 100, max 300, score 400
+            // gives 100 + 200 / 250 * 150 = 220.
+            target = mid + (max - mid) / 250 * (score - 250);
             progress2.sprite = full;
             progress3.sprite = empty;
         }

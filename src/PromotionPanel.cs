@@ -84,12 +84,16 @@ public class PromotionPanel : MonoBehaviour
                 }
             }
 
-            // In the theme layout a non-timed offer leaves limit as it was from an earlier Reload.
             if (purchase.limittime >= 0)
             {
                 limit = true;
                 overtime = TimeUtil.ParseDateTime(purchase.limittime);
                 lefttimeForTheme.SetActive(true);
+            }
+            else
+            {
+                limit = false;
+                lefttimeForTheme.SetActive(false);
             }
         }
         else

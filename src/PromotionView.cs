@@ -155,8 +155,12 @@ public class PromotionView : MonoBehaviour
 
         if (image != null)
         {
-            // A copy of the chosen image is parented under the gift holder with reset scale and
-            // position, so each Reload adds another copy.
+            // A copy of the chosen image replaces the one under the gift holder, with reset scale
+            // and position.
+            for (int i = gift.childCount - 1; i >= 0; i--)
+            {
+                Destroy(gift.GetChild(i).gameObject);
+            }
             Image temp = Instantiate(image);
             temp.transform.SetParent(gift, false);
             temp.transform.localScale = Vector3.one;

@@ -47,11 +47,19 @@ public class RankItem : MonoBehaviour
             // SetContent runs.
             StartCoroutine(FacebookController.instance.LoadAndCacheHeadImage((int)headBackground.rect.width, (int)headBackground.rect.height, headImgUrl, SetHeadImageCallback));
         }
+        else
+        {
+            SetHeadImageCallback(null);
+        }
 
-        // Only highlights; a pooled row reused for someone else keeps the own-row colour.
+        // A row reused for someone else goes back to the plain colour.
         if(self)
         {
             GetComponent<Image>().color = ownBackgroundColor;
+        }
+        else
+        {
+            GetComponent<Image>().color = Color.white;
         }
     }
 

@@ -108,6 +108,13 @@ namespace WordCross.Tests
             Assert.Contains("board: T O P .", Screen);
             Assert.Contains("board: _ _ _ _", Screen);
             Assert.Contains("coinText: 50", Screen);
+
+            // A word already looked up costs no dictionary item.
+            MissionManager missions = MissionManager.GetInstance();
+            Assert.True(missions.Dict("TOP"));
+            PlayerManager.GetInstance().DrawDict(1, EventEarnSource.FREE_HINT_DICT, "");
+            Assert.False(missions.Dict("TOP"));
+            Assert.Equal(1, PlayerManager.GetInstance().GetPlayer().Dict);
         }
 
         [Fact]

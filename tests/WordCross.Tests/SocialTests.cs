@@ -4,6 +4,7 @@ using System.Linq;
 using WordCross.Common;
 using WordCross.Controller;
 using WordCross.Model;
+using WordCross.Storage;
 using Xunit;
 
 namespace WordCross.Tests
@@ -73,8 +74,9 @@ namespace WordCross.Tests
         [Fact]
         public void RankPanelListsFriendsWithSelfAndTheResultShowsTheNearestNeighbour()
         {
-            string users = "{\"login\":\"{0}\",\"users\":{\"u1\":{\"name\":\"Ann\",\"friends\":[\"u2\",\"u3\"]},"
-                + "\"u2\":{\"name\":\"Bob\",\"friends\":[\"u1\"]},\"u3\":{\"name\":\"Cid\",\"friends\":[\"u1\"]}}}";
+            string users = "{\"login\":\"{0}\",\"users\":{\"u1\":{\"name\":\"Ann\",\"friends\":[\"u2\",\"u3\",\"u4\"]},"
+                + "\"u2\":{\"name\":\"Bob\",\"friends\":[\"u1\"]},\"u3\":{\"name\":\"Cid\",\"friends\":[\"u1\"]},"
+                + "\"u4\":{\"name\":\"Dan\",\"friends\":[\"u1\"]}}}"; // Dan has never played
             foreach (var (login, levels) in new[] { ("u2", 2), ("u3", 4) })
             {
                 Users(users.Replace("{0}", login));
@@ -87,7 +89,7 @@ namespace WordCross.Tests
             Users(users.Replace("{0}", "u1"));
             Start();
             Run("swipe CAT", "swipe ACT", "tap NextLevel", "tap Menu", "tap FacebookLogin", "tap Menu", "tap RANK");
-            Assert.Matches("(?s)nameText: Cid.*Level.<size=40>5</size>.*nameText: Bob.*nameText: Ann", Screen);
+            Assert.Matches("(?s)nameText: Cid.*Level.<size=40>5</size>.*nameText: Bob.*nameText: Ann.*nameText: Dan.*Level.<size=40>1</size>", Screen);
             Start();
             Run("tap Rank"); // the home screen, before any level is loaded
             Assert.Matches("(?s)nameText: Cid.*nameText: Bob.*nameText: Ann.*Level.<size=40>2</size>", Screen);
@@ -117,7 +119,8 @@ namespace WordCross.Tests
             PlayAt(1);
             string log = Logged(() => Run("tap Menu", "tap AskFriends", "tap ContactUs", "tap FacebookInvite", "tap FacebookShare"));
             Assert.Contains("[Share] screenshot snapshot", log);
-            Assert.Contains("[Share] text '" + Constants.address + "' subject '" + Constants.subject, log);
+            Assert.Contains("[Share] text '" + Constants.address + "\nPlease don't delete the important info below!\n "
+                + StorageManager.GetInstance().GetDeviceId() + "_' subject '" + Constants.subject, log);
             Assert.Contains("[Facebook] app request", log);
             Assert.Contains("[Facebook] share link https://play.google.com/store/apps/details?id=", log);
         }
@@ -136,6 +139,8 @@ namespace WordCross.Tests
             Run("drag Pages 700");
             Assert.Contains("Page1:", Screen);
             Assert.DoesNotContain("Page2:", Screen);
+            Run("drag Pages -5000"); // pulled past the last page
+            Assert.Contains("Page6:", Screen);
         }
 
         [Fact]

@@ -959,7 +959,7 @@ namespace WordCross.Controller
 			string deviceId = StorageManager.GetInstance().GetDeviceId();
 			string firebaseId = (FirebasePlugin.GetInstance().GetFirebaseId() == null) ? string.Empty : (FirebasePlugin.GetInstance().GetFirebaseId());
 			string info = String.Format("Please don't delete the important info below!\n {0}_{1}", deviceId, firebaseId);
-			MobileNativeShare.ShareText(Constants.address, Constants.subject);
+			MobileNativeShare.ShareText(Constants.address + "\n" + info, Constants.subject);
 		}
 
 		public void BalanceDialogShowOver(){

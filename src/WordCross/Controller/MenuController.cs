@@ -198,13 +198,12 @@ namespace WordCross.Controller
             if (button == null)
                 return;
 
-            // Tapping a selected button unselects it and closes the menu, but execution continues,
-            // so the button is selected again and its panel reopened below while the menu slides
-            // out.
+            // Tapping a selected button unselects it and closes the menu.
             if (button.IsSelected)
             {
                 button.UnSelect();
                 Hide();
+                return;
             }
 
             // Ranking needs a signed-in account; otherwise the Facebook login panel is shown in

@@ -60,7 +60,7 @@ namespace WordCross.Controller
             texts.Remove(text);
             Destroy(text.gameObject);
             RectTransform rectTransform = transform as RectTransform;
-            rectTransform.sizeDelta = new Vector2(size * texts.Count + 50, rectTransform.sizeDelta.y);
+            rectTransform.sizeDelta = new Vector2(size * texts.Count + size, rectTransform.sizeDelta.y);
         }
 
         public string GetContent()

@@ -243,13 +243,13 @@ namespace WordCross.Model
         /// <returns>返回false: 扣除道具失败或查询过该词，返回true: 没查询过该词</returns>
         public bool EnableRock(string word)
         {
-            //扣除道具
-            bool result = PlayerManager.GetInstance().DeductDict();
-            if (!result)
+            if (mission.IsDicted(word))
             {
                 return false;
             }
-            if (mission.IsDicted(word))
+            //扣除道具
+            bool result = PlayerManager.GetInstance().DeductDict();
+            if (!result)
             {
                 return false;
             }
@@ -262,14 +262,14 @@ namespace WordCross.Model
         /// <returns></returns>
         public bool Dict(string word)
         {
-            //扣除道具
-            bool result = PlayerManager.GetInstance().DeductDict();
-            if (!result)
+            if (mission.IsDicted(word))
             {
                 return false;
             }
 
-            if (mission.IsDicted(word))
+            //扣除道具
+            bool result = PlayerManager.GetInstance().DeductDict();
+            if (!result)
             {
                 return false;
             }

@@ -284,7 +284,7 @@ namespace WordCross.Model
 
             OnMissionItemRefreshEvent();
 
-            FirebaseEventPlugin.EarnVirtualCurrency(missionId, "hint_dict", 1, source, param);
+            FirebaseEventPlugin.EarnVirtualCurrency(missionId, "hint_dict", count, source, param);
         }
 
         public void DrawDictBuff(int time, EventEarnSource source, string param,bool doSendEvent=true)
@@ -331,7 +331,7 @@ namespace WordCross.Model
             {
                 int price = GetHintPrice();
                 result = DeductGold(price);
-                FirebaseEventPlugin.SpendVirtualCurrency(missionId, "coin", price, EventSpendSource.STAGE_LETTER, missionId);
+                if (result) FirebaseEventPlugin.SpendVirtualCurrency(missionId, "coin", price, EventSpendSource.STAGE_LETTER, missionId);
             }
 
             if (result)
@@ -376,7 +376,7 @@ namespace WordCross.Model
             {
                 int price = GetDictPrice();
                 result = DeductGold(price);
-                FirebaseEventPlugin.SpendVirtualCurrency(missionId, "coin", price, EventSpendSource.STAGE_DICT, missionId);
+                if (result) FirebaseEventPlugin.SpendVirtualCurrency(missionId, "coin", price, EventSpendSource.STAGE_DICT, missionId);
             }
 
             if (result)
@@ -408,7 +408,7 @@ namespace WordCross.Model
             {
                 int price = GetLighPrice();
                 result = DeductGold(price);
-                FirebaseEventPlugin.SpendVirtualCurrency(missionId, "coin", price, EventSpendSource.STAGE_SUPER, missionId);
+                if (result) FirebaseEventPlugin.SpendVirtualCurrency(missionId, "coin", price, EventSpendSource.STAGE_SUPER, missionId);
             }
 
             if (result)

@@ -200,16 +200,16 @@ namespace WordCross.Model
                 if (!ActionUtils.LogTaskCompletion(futureFirebaseId, ("AsyncGetFirebaseIdWithFacebookId"))
                 )
                 {
+                    friend.currMissionIndex = 0;
                     return;
                 }
                 Debug.Log("==获取好友数据firebaseId");
 
                 //之前未登录过
                 DataSnapshot firstSnapshot = futureFirebaseId.Result;
-                // This return leaves currMissionIndex at -1, so IsPlayerFriendsLoadFinished stays
-                // false for this friend.
                 if (firstSnapshot == null || firstSnapshot.Value == null)
                 {
+                    friend.currMissionIndex = 0;
                     return;
                 }
 

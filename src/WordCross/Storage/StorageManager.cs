@@ -89,10 +89,10 @@ namespace WordCross.Storage
         {
             return PersistRemoteDatabase(_LocalDataSet).ContinueWith(task =>
             {
-                if (task.IsCompleted)
+                if (task.IsCompletedSuccessfully)
                 {
                     Debug.Log("==更新Firebase数据成功");
-                    // The temp node is removed only after the upload task has finished, so the
+                    // The temp node is removed only after the upload task has succeeded, so the
                     // server override stays until the local copy is uploaded.
                     DeleteRemoteTempData();
                     return true;
@@ -128,7 +128,7 @@ namespace WordCross.Storage
         /// 保存到本地
         private void PersistLocal(DataSet dataset)
         {
-            for (var i = 0; i < dataset.Entities.Count; i++)
+            for (var i = 0; i < EnumUtil.Size<Module>(); i++)
             {
                 var entity = dataset.Entities.GetValueOrDefault(i, null);
                 // The local key is the dataset Id plus the module's int value, e.g. Id "abc" and
