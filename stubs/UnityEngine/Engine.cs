@@ -21,9 +21,10 @@ namespace UnityEngine
         internal static void Clear() { deltaTime = time = 0; frameCount = 0; }
     }
 
-    // Writes to standard error.
+    // Writes to standard error. The host plays a release player, so isDebugBuild is false.
     public static class Debug
     {
+        public static bool isDebugBuild { get { return false; } }
         static void Write(string kind, object message) { Console.Error.WriteLine(kind + (message ?? "Null")); }
         public static void Log(object message) { Write("", message); }
         public static void LogWarning(object message) { Write("Warning: ", message); }

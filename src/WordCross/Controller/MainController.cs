@@ -701,7 +701,7 @@ namespace WordCross.Controller
 				CheckAdButton();
 			}
 
-			if(Input.GetKeyUp("8"))
+			if(Debug.isDebugBuild && Input.GetKeyUp("8"))
 			{
 				DialogController.instance.ShowDialog(DialogType.SPIN, DialogShow.REPLACE_CURRENT);
 				(DialogController.instance.current as SpinDialog).SetReward(RewardItem.ValueOf(RewardType.COIN_AD, 20));
