@@ -4,7 +4,7 @@ using WordCross.Plugin;
 
 namespace WordCross.Tests
 {
-    /// <summary>The rules jobs 2-8 rest on: answers and combos, item costs, saved progress, the bonus reward.</summary>
+    /// <summary>The rules play rests on: answers and combos, item costs, saved progress, the bonus reward.</summary>
     public class PlayRuleTests : GameTest
     {
         static PlayerManager Players => PlayerManager.GetInstance();

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace WordCross.Tests
 {
-    /// <summary>Jobs 2-8 played through the host: the board, coins and dialogs the player sees.</summary>
+    /// <summary>Play through the host: the board, coins and dialogs the player sees.</summary>
     public class PlayTests : GameTest
     {
         [Fact]

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace WordCross.Tests
 {
-    /// <summary>The rules under jobs 9-16: daily claims, star schedule, bank, purchases, promotions, settings, dialogs.</summary>
+    /// <summary>The reward rules: daily claims, star schedule, bank, purchases, promotions, settings, dialogs.</summary>
     public class RewardRuleTests : GameTest
     {
         static string Day(int offset) => DateTime.Now.AddDays(offset).ToString("yyyyMMdd");

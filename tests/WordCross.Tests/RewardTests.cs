@@ -6,7 +6,7 @@ using Xunit;
 
 namespace WordCross.Tests
 {
-    /// <summary>Jobs 9-16: rewards, menu, themes, bank, shop and promotions, played through the host.</summary>
+    /// <summary>Rewards, menu, themes, bank, shop and promotions, played through the host.</summary>
     public class RewardTests : GameTest
     {
         [Fact]

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace WordCross.Tests
 {
-    /// <summary>The rules under jobs 17-24: sync choice, server copies, sign-in restore, reminder times, ads gating.</summary>
+    /// <summary>The social rules: sync choice, server copies, sign-in restore, reminder times, ads gating.</summary>
     public class SocialRuleTests : GameTest
     {
         JObject Srv() => JObject.Parse(File.ReadAllText(Server));

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace WordCross.Tests
 {
-    /// <summary>Jobs 17-24: rate, Facebook sign-in and sync, friends, reminders, share, how to play, guides, ads.</summary>
+    /// <summary>Rate, Facebook sign-in and sync, friends, reminders, share, how to play, guides and ads, played through the host.</summary>
     public class SocialTests : GameTest
     {
         /// <summary>Ann (u1) and Bob (u2) are friends; login names who signs in.</summary>
