@@ -1,9 +1,11 @@
 using DG.Tweening;
+using EasyMobile;
 using UnityEngine;
 using UnityEngine.UI;
 using WordCross.Entity;
 using WordCross.Model;
 using WordCross.Dialog;
+using WordCross.Common;
 
 /// <summary>
 /// Savings-bank panel: bank bar, coin amounts for the two pig purchases and the pig's idle, full or
@@ -34,12 +36,12 @@ public class BankPanel : MonoBehaviour
 
     public void BuyPig1()
     {
-        PurchaseController.instance.Buy("pig_01");
+        PurchaseController.instance.Buy(EM_IAPConstants.Product_pig_01);
     }
 
     public void BuyPig3()
     {
-        PurchaseController.instance.Buy("pig_03");
+        PurchaseController.instance.Buy(EM_IAPConstants.Product_pig_03);
     }
 
     public void ReloadData(int bank)
@@ -93,25 +95,25 @@ public class BankPanel : MonoBehaviour
             progress2.sprite = empty;
             progress3.sprite = empty;
         }
-        else if (score == 250)
+        else if (score == Constants.BANK_LIMIT_MIN)
         {
             target = mid;
             progress2.sprite = full;
             progress3.sprite = empty;
         }
-        else if (score < 250)
+        else if (score < Constants.BANK_LIMIT_MIN)
         {
-            target = min + (mid - min) / 250 * score;
+            target = min + (mid - min) / Constants.BANK_LIMIT_MIN * score;
             progress2.sprite = empty;
             progress3.sprite = empty;
         }
-        else if (score < 500)
+        else if (score < Constants.BANK_LIMIT_MAX)
         {
-            target = mid + (max - mid) / 250 * (score - 250);
+            target = mid + (max - mid) / (Constants.BANK_LIMIT_MAX - Constants.BANK_LIMIT_MIN) * (score - Constants.BANK_LIMIT_MIN);
             progress2.sprite = full;
             progress3.sprite = empty;
         }
-        else if (score == 500)
+        else if (score == Constants.BANK_LIMIT_MAX)
         {
             target = max;
             progress2.sprite = full;
@@ -137,7 +139,7 @@ public class BankPanel : MonoBehaviour
         {
             pig01.SetActive(true);
             pig02.SetActive(false);
-            if (currScore == 500)
+            if (currScore == Constants.BANK_LIMIT_MAX)
             {
                 pigAnimatorController.SetBool("full", true);
                 pigAnimatorController.Play("FullState");

@@ -77,17 +77,17 @@ public class ExtraWordsButton : MonoBehaviour
     }
 
     /// <summary>
-    /// Each coin adds 1 gold on arrival. With count 3 the coins start at 0, 0.4 and 0.8 seconds,
+    /// Each coin adds 1 gold on arrival. With coinCount 3 the coins start at 0, 0.4 and 0.8 seconds,
     /// and each flies 0.4 seconds then fades for 0.04, so the last lands at about 1.24 seconds.
     /// </summary>
-    public void RewardExtraWord(CurrencyView view, Transform desTransform, int count)
+    public void RewardExtraWord(CurrencyView view, Transform desTransform, int coinCount)
     {
         List<Vector3> wayPoints = new List<Vector3>();
         Vector3 basePoint = transform.position;
         wayPoints.Add(basePoint);
         wayPoints.Add(extraWordWaypoint.position);
         wayPoints.Add(desTransform.position);
-        for (int i = 0; i < count; i++)
+        for (int i = 0; i < coinCount; i++)
         {
             Sequence sequence = DOTween.Sequence();
             Image coinObject = Instantiate(extraWordCoinPrefeb);
@@ -96,7 +96,7 @@ public class ExtraWordsButton : MonoBehaviour
             // Draws coins behind the button's other children.
             coinObject.transform.SetAsFirstSibling();
             sequence.Append(coinObject.transform.DOPath(wayPoints.ToArray(), 0.4f, PathType.CatmullRom).SetDelay(i * 0.4f)).
-                     Append(coinObject.GetComponent<Image>().DOFade(0, 0.04f));
+                     Append(coinObject.DOFade(0, 0.04f));
             sequence.AppendCallback(() =>
             {
                 view.AddGoldWithAnim(1);

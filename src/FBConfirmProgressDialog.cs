@@ -34,13 +34,13 @@ public class FBConfirmProgressDialog : WordCross.Dialog.Dialog {
 		this.processor = processor;
 
 		// Stash holds the social-account copy; the local copy comes from StorageManager.
-		var localDataSet = this.processor.Stash;
+		var remoteDataSet = this.processor.Stash;
 
 		var localPlayer = StorageManager.GetInstance().Get<PlayerEntity>(Module.PLAYER);
-		var remotePlayer = localDataSet.Get<PlayerEntity>(Module.PLAYER);
+		var remotePlayer = remoteDataSet.Get<PlayerEntity>(Module.PLAYER);
 
 		var localMission = StorageManager.GetInstance().Get<MissionEntity>(Module.MISSION);
-		var remoteMission = localDataSet.Get<MissionEntity>(Module.MISSION);
+		var remoteMission = remoteDataSet.Get<MissionEntity>(Module.MISSION);
 
 		// Row 1 always shows the progress being kept and row 2 the one being overwritten, so the
 		// rows swap with the choice.
@@ -93,8 +93,8 @@ public class FBConfirmProgressDialog : WordCross.Dialog.Dialog {
 	{
 		DialogController.instance.ShowDialog(DialogType.FB_SELECT_PROGRESS, DialogShow.REPLACE_CURRENT);
 
-		FBSelectProgressDialog showController = (FBSelectProgressDialog)DialogController.instance.current;
-		showController.LoadData(processor);
+		FBSelectProgressDialog selectDialog = (FBSelectProgressDialog)DialogController.instance.current;
+		selectDialog.LoadData(processor);
 	}
 
 }

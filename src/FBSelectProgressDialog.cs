@@ -52,15 +52,15 @@ public class FBSelectProgressDialog : WordCross.Dialog.Dialog {
 		// ShowDialog with REPLACE_CURRENT makes the new dialog current, so the cast reads the
 		// dialog just opened.
 		DialogController.instance.ShowDialog(DialogType.FB_CONFIRM_PROGRESS, DialogShow.REPLACE_CURRENT);
-		FBConfirmProgressDialog showController = (FBConfirmProgressDialog)DialogController.instance.current;
-		showController.LoadData(processor, false);
+		FBConfirmProgressDialog confirmDialog = (FBConfirmProgressDialog)DialogController.instance.current;
+		confirmDialog.LoadData(processor, false);
 	}
 
 	public void ShowConfirmProgressWithFacebookData()
 	{
 		DialogController.instance.ShowDialog(DialogType.FB_CONFIRM_PROGRESS, DialogShow.REPLACE_CURRENT);
-		FBConfirmProgressDialog showController = (FBConfirmProgressDialog)DialogController.instance.current;
-		showController.LoadData(processor, true);
+		FBConfirmProgressDialog confirmDialog = (FBConfirmProgressDialog)DialogController.instance.current;
+		confirmDialog.LoadData(processor, true);
 	}
 
 }

@@ -7,6 +7,7 @@ using Firebase.Auth;
 using UnityEngine;
 using UnityEngine.UI;
 using WordCross;
+using WordCross.Common;
 using WordCross.Config;
 using WordCross.Dialog;
 using WordCross.Entity;
@@ -44,10 +45,9 @@ public class HomeController : BaseController {
     void ScreenResolution() {
         bool useTopHole = false;
         if (useTopHole) {
-            float left = 72.28571f;
-            float right = 21;
-            uiContainer.offsetMax = new Vector2(0, -left);
-            uiContainer.offsetMin = new Vector2(0, left);
+            float offset = 72.28571f;
+            uiContainer.offsetMax = new Vector2(0, -offset);
+            uiContainer.offsetMin = new Vector2(0, offset);
         }
     }
 
@@ -64,9 +64,9 @@ public class HomeController : BaseController {
         if (Input.GetKeyUp("0"))
         {
             FacebookPlugin.GetInstance().Login(
-                delegate (AccessToken a) {
+                delegate (AccessToken token) {
              
-                    Debug.Log(a);
+                    Debug.Log(token);
                 });
         }
 
@@ -216,17 +216,17 @@ public class HomeController : BaseController {
     /// </summary>
     void HandleOnFacebookLoginCompleteEvent() {
 
-        int chapterIndex = MissionManager.GetInstance().GetCurrMissionIndex();
+        int missionIndex = MissionManager.GetInstance().GetCurrMissionIndex();
         // An id present means the player is already linked: hide the connect button and log a
         // normal login.
         if (!string.IsNullOrEmpty(FacebookPlugin.GetInstance().GetFacebookId())) {
             facebookButton.gameObject.SetActive(false);
 
-            FirebaseEventPlugin.NormalLogin(chapterIndex);
+            FirebaseEventPlugin.NormalLogin(missionIndex);
         }
         else {
             facebookButton.gameObject.SetActive(true);
-            FirebaseEventPlugin.FacebookLogin(chapterIndex);
+            FirebaseEventPlugin.FacebookLogin(missionIndex);
         }
 
         bool drawedReward = PlayerManager.GetInstance().IsDrawFacebookReward();
@@ -283,10 +283,10 @@ public class HomeController : BaseController {
         NotifyController.instance.UpdateSetting();
 
 
-        int chapterIndex = MissionManager.GetInstance().GetCurrMissionIndex();
+        int missionIndex = MissionManager.GetInstance().GetCurrMissionIndex();
         // Mission index 0 means a new player: go straight into the game and skip building the
         // menu.
-        if (chapterIndex == 0) {
+        if (missionIndex == Constants.START_MISSION_INDEX) {
             
             Play();
             return;

@@ -34,16 +34,16 @@ public class HowtoPlayScroll : MonoBehaviour,IEndDragHandler
 
         // Each page owns the range up to half a page past its start. Example: delta 626, offset
         // 900 falls under 939, so page 1.
-        float tmp = delta / 2;
+        float pageBoundary = delta / 2;
 		int target = -1;
 		for (int i = 0; i < 6; i++)
 		{
-			if (value <= tmp)
+			if (value <= pageBoundary)
 			{
 				target = i;
 				break;
 			}
-			tmp += delta;
+			pageBoundary += delta;
 		}
 
 		content.DOAnchorPosX(-target * delta,0.5f);

@@ -24,9 +24,9 @@ public class Music : MonoBehaviour {
     /// </summary>
     public void UpdateSetting()
     {
-        bool media = SettingManager.GetInstance().IsMusicEnable();
+        bool musicEnabled = SettingManager.GetInstance().IsMusicEnable();
 
-        if (media)
+        if (musicEnabled)
         {
             audioSource.mute = false;
         }

@@ -7,7 +7,7 @@ using Random = UnityEngine.Random;
 public class NotifyController : MonoBehaviour
 {
     /// <summary>
-    /// Daily-reward texts have no placeholders, so string.Format returns them unchanged.
+    /// Daily-reward texts have no placeholders and are sent as written.
     /// </summary>
     private static string[] DAILY_REWARD_TEMPLATE =
     {
@@ -36,9 +36,9 @@ public class NotifyController : MonoBehaviour
     /// </summary>
     public void UpdateSetting()
     {
-        bool media = SettingManager.GetInstance().IsNotificationEnable();
+        bool notificationsEnabled = SettingManager.GetInstance().IsNotificationEnable();
 
-        if (media)
+        if (notificationsEnabled)
         {
             LocalNotification.ClearNotifications();
             ResetNotification();
@@ -67,7 +67,7 @@ public class NotifyController : MonoBehaviour
         
         bool hasReward = PlayerManager.GetInstance().HasDailyRewardForCurrDay();
         
-        string text = string.Format(DAILY_REWARD_TEMPLATE[Random.Range(0, DAILY_REWARD_TEMPLATE.Length)]);
+        string text = DAILY_REWARD_TEMPLATE[Random.Range(0, DAILY_REWARD_TEMPLATE.Length)];
         DateTime time = TimeZone.CurrentTimeZone.ToLocalTime(DateTime.UtcNow);
         string date = time.ToString("yyyy-MM-dd");
         string dateTime = date + " 11:30:00";
@@ -79,14 +79,13 @@ public class NotifyController : MonoBehaviour
         
         
         string title = "Word Happen";
-        string body = text;
         for (int i = 1; i <= 3; i++)
         {
             // Delay from now to 11:30 on day i, e.g. at 10:00 day 1 gives 91800 s; the plugin
             // takes milliseconds.
             long timeRemain = (long)dt.AddDays(i).Subtract(time).TotalSeconds;
             Debug.Log(text+"=="+timeRemain);
-            LocalNotification.SendNotification(100 + i, timeRemain * 1000, title, body, new Color32(0xff, 68, 68, 255), true, true, true, string.Empty, null, "default");
+            LocalNotification.SendNotification(100 + i, timeRemain * 1000, title, text, new Color32(0xff, 68, 68, 255), true, true, true, string.Empty, null, "default");
         }
         
         // Today's reminder only goes out before 11:30, since after that the delay would be

@@ -2,6 +2,7 @@ using DG.Tweening;
 using UnityEngine;
 using WordCross.Entity;
 using WordCross.Model;
+using WordCross.Common;
 
 /// <summary>
 /// Moves a sprite mask along a three-segment bank bar, animating from the last bank value to the
@@ -36,7 +37,7 @@ public class ProgressTrack : MonoBehaviour {
         // Snaps the bar to the starting value first so the first frame does not show a stale
         // position.
         movePosition(currScore);
-        var tween = DOTween.To(() => currScore, x => movePosition(x), nextScore, 1.0f);
+        DOTween.To(() => currScore, x => movePosition(x), nextScore, 1.0f);
     }
 
     private void OnDisable()
@@ -57,27 +58,27 @@ public class ProgressTrack : MonoBehaviour {
             progress2.sprite = empty;
             progress3.sprite = empty;
         }
-        else if (score == 250)
+        else if (score == Constants.BANK_LIMIT_MIN)
         {
             target = mid;
             progress2.sprite = full;
             progress3.sprite = empty;
         }
-        else if (score < 250)
+        else if (score < Constants.BANK_LIMIT_MIN)
         {
-            target = min + (mid - min) / 250 * score;
+            target = min + (mid - min) / Constants.BANK_LIMIT_MIN * score;
             progress2.sprite = empty;
             progress3.sprite = empty;
         }
-        else if (score < 500)
+        else if (score < Constants.BANK_LIMIT_MAX)
         {
             // Above 250 the offset runs from mid to max. Example: mid 100, max 300, score 400
             // gives 100 + 200 / 250 * 150 = 220.
-            target = mid + (max - mid) / 250 * (score - 250);
+            target = mid + (max - mid) / (Constants.BANK_LIMIT_MAX - Constants.BANK_LIMIT_MIN) * (score - Constants.BANK_LIMIT_MIN);
             progress2.sprite = full;
             progress3.sprite = empty;
         }
-        else if (score == 500)
+        else if (score == Constants.BANK_LIMIT_MAX)
         {
             target = max;
             progress2.sprite = full;

@@ -110,7 +110,6 @@ public class PromotionPanel : MonoBehaviour
             lefttime.SetActive(false);
 
 
-            Dictionary<RewardType, int> dict = new Dictionary<RewardType, int>();
             foreach (RewardItem item in purchase.rewards)
             {
                 switch (item.type)
@@ -229,7 +228,7 @@ public class PromotionPanel : MonoBehaviour
                 {
                 }
                 break;
-        };
+        }
     }
 
     void SetTextColor(Color color)
@@ -266,18 +265,18 @@ public class PromotionPanel : MonoBehaviour
             return true;
         }
         // Remaining seconds are truncated, so under one second counts as expired.
-        int lefttime = (int)(overtime.Subtract(DateTime.UtcNow).TotalSeconds);
-        if (lefttime <= 0)
+        int secondsLeft = (int)(overtime.Subtract(DateTime.UtcNow).TotalSeconds);
+        if (secondsLeft <= 0)
         {
             return false;
         }
         if (isThemePanel)
         {
-            timeTextForTheme.text = TimeUtil.ParseLefttimeWithSecond(lefttime);
+            timeTextForTheme.text = TimeUtil.ParseLefttimeWithSecond(secondsLeft);
         }
         else
         {
-            timeText.text = TimeUtil.ParseLefttimeWithSecond(lefttime);
+            timeText.text = TimeUtil.ParseLefttimeWithSecond(secondsLeft);
         }
 
         return true;

@@ -53,7 +53,6 @@ public class PromotionView : MonoBehaviour
         times.SetActive(false);
         lefttime.SetActive(false);
         descForTheme.gameObject.SetActive(false);
-        Dictionary<RewardType, int> dict = new Dictionary<RewardType, int>();
         foreach (RewardItem item in purchase.rewards)
         {
             switch (item.type)
@@ -195,12 +194,12 @@ public class PromotionView : MonoBehaviour
             return true;
         }
         // Seconds are truncated, so a remaining 0.9 seconds already counts as expired.
-        int lefttime = (int)(overtime.Subtract(DateTime.UtcNow).TotalSeconds);
-        if (lefttime <= 0)
+        int secondsLeft = (int)(overtime.Subtract(DateTime.UtcNow).TotalSeconds);
+        if (secondsLeft <= 0)
         {
             return false;
         }
-        timeText.text = TimeUtil.ParseLefttimeWithSecond(lefttime);
+        timeText.text = TimeUtil.ParseLefttimeWithSecond(secondsLeft);
         return true;
     }
 

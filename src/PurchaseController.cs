@@ -28,7 +28,7 @@ public class PurchaseController : MonoBehaviour
     /// </summary>
     public void Buy(string id)
     {
-        bool pig = "pig_01".Equals(id) || "pig_03".Equals(id);
+        bool pig = EM_IAPConstants.Product_pig_01.Equals(id) || EM_IAPConstants.Product_pig_03.Equals(id);
         if (!pig && !PurchaseManager.GetInstance().CheckProductEnable(id))
         {
             Debug.LogWarning("product not enabled: " + id);

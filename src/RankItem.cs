@@ -21,7 +21,7 @@ public class RankItem : MonoBehaviour
 
     public Color ownBackgroundColor;
 
-    public void SetContent(int rank, string name, int level, string headImgUrl, bool self)
+    public void SetContent(int rank, string playerName, int level, string headImgUrl, bool self)
     {
         // Zero-based ranks 0 to 2, so the first three rows get the top sprite and colour.
         if (rank <= 2)
@@ -37,15 +37,15 @@ public class RankItem : MonoBehaviour
 
         // Rank 0 is displayed as "1".
         rankText.text = (rank + 1) + string.Empty;
-        nameText.text = string.Format("{0}", name);
+        nameText.text = string.Format("{0}", playerName);
         scoreText.text = string.Format("Level.<size=40>{0}</size>", level + 1);
 
-        RectTransform headBackground = headImage.transform as RectTransform;
+        RectTransform headRect = headImage.transform as RectTransform;
         if (!string.IsNullOrEmpty(headImgUrl))
         {
             // Image size comes from the head image rect, so the layout must be built before
             // SetContent runs.
-            StartCoroutine(FacebookController.instance.LoadAndCacheHeadImage((int)headBackground.rect.width, (int)headBackground.rect.height, headImgUrl, SetHeadImageCallback));
+            StartCoroutine(FacebookController.instance.LoadAndCacheHeadImage((int)headRect.rect.width, (int)headRect.rect.height, headImgUrl, SetHeadImageCallback));
         }
         else
         {

@@ -18,8 +18,8 @@ using WordCross.Controller;
 
 	private int baseGold;
 	private int currGold;
-	private int initStar;
-	private int currStar;
+	private int initScore;
+	private int currScore;
 	private int step;
     private Tween tween;
 
@@ -33,14 +33,14 @@ using WordCross.Controller;
 		// The step counter cycles through three phases across successive enables: 1 resets the
 		// counters, 2 converts score to gold, 0 drains gold.
 		step++;
-		int tmp = step % 3;
-		if(tmp == 1)
+		int phase = step % 3;
+		if(phase == 1)
         {
             InitData();
-		}else if(tmp == 2)
+		}else if(phase == 2)
         {
 			tween = Star2Gold();
-		}else if(tmp == 0)
+		}else if(phase == 0)
         {
 			tween = Gold2Bank();
 		}
@@ -48,23 +48,23 @@ using WordCross.Controller;
 
 	private void InitData(){
 		var missionResult = MainController.instance.GetMissionResult();
-		Debug.Log("==Star2Gold()");
+		Debug.Log("==InitData()");
 		currGold = 0;
-		initStar = missionResult.lastMission.Score;
-		currStar = missionResult.lastMission.Score;
+		initScore = missionResult.lastMission.Score;
+		currScore = missionResult.lastMission.Score;
 		goldText.text = string.Empty + currGold;
-		starText.text = string.Empty + currStar;
+		starText.text = string.Empty + currScore;
 	}
 
 	private Tween Star2Gold(){
-		 return DOTween.To(() => currStar, x =>
+		 return DOTween.To(() => currScore, x =>
 		{  
-			currStar = x;
+			currScore = x;
 			// Gold is whatever has left the score so far, so score plus gold stays equal to the
 			// initial score.
-			currGold = initStar - currStar;
+			currGold = initScore - currScore;
 			goldText.text = string.Empty + currGold;
-			starText.text = string.Empty + currStar;
+			starText.text = string.Empty + currScore;
 		}, 0, 75 * f);
 	}
 

@@ -8,15 +8,15 @@ public class StarbufAnimScript : MonoBehaviour {
 
     public GameObject ShowStar(Transform targetTransform, ThemeObject theme)
     {
-        StarbufItem gamerated = Instantiate (starbufPrefeb);
-        gamerated.transform.SetParent (transform, false);
-        gamerated.transform.localScale = targetTransform.localScale;
-        gamerated.transform.position = targetTransform.position;
-        gamerated.SetTheme(theme);
+        StarbufItem star = Instantiate (starbufPrefeb);
+        star.transform.SetParent (transform, false);
+        star.transform.localScale = targetTransform.localScale;
+        star.transform.position = targetTransform.position;
+        star.SetTheme(theme);
         // Read after the star is placed on the target, so Play lands it exactly there after
         // lifting it 700 units.
-        float targetY = gamerated.transform.localPosition.y;
-        gamerated.Play(targetY);
-        return gamerated.gameObject;
+        float targetY = star.transform.localPosition.y;
+        star.Play(targetY);
+        return star.gameObject;
     }
 }

@@ -23,16 +23,16 @@ public class StarbufItem : MonoBehaviour {
     public void Play(float targetY)
     {
         transform.localPosition += new Vector3(0, 700);
-        var sequenece = DOTween.Sequence();
-        sequenece.Insert(1f, sub1.DOFade(1f, 0.5f));
-        sequenece.Insert(1f, transform.DOLocalMoveY(targetY, 0.5f).SetEase(Ease.OutQuint));
+        var sequence = DOTween.Sequence();
+        sequence.Insert(1f, sub1.DOFade(1f, 0.5f));
+        sequence.Insert(1f, transform.DOLocalMoveY(targetY, 0.5f).SetEase(Ease.OutQuint));
         // At 1.5s the drop has ended, so sub2 shows and fades out while the blast clip plays.
-        sequenece.InsertCallback(1.5f, () =>
+        sequence.InsertCallback(1.5f, () =>
         {
             sub2.gameObject.SetActive(true);
         });
-        sequenece.Insert(1.5f, sub2.DOFade(0f, 0.5f));
-        sequenece.InsertCallback(1.5f, () =>
+        sequence.Insert(1.5f, sub2.DOFade(0f, 0.5f));
+        sequence.InsertCallback(1.5f, () =>
         {
             GetComponent<Animator>().Play("blast");
         });
