@@ -22,17 +22,17 @@ namespace WordCross.Controller
         /// </summary>
         public static int[] GetChapterLevel(int level){
 			
-			int[] CHAPTERS = WordCross.Common.Constants.CHAPTERS;
+			int[] chapters = WordCross.Common.Constants.CHAPTERS;
 			
-			int curr_chapter_count = CHAPTERS[CHAPTERS.Length-1];
+			int curr_chapter_count = chapters[chapters.Length-1];
 			int chapter = 0;
-			int next_level = level;
+			int levelInChapter = level;
 			while (true) {
 				// Captured before subtracting so it holds the remainder inside the chapter where
 				// the loop stops.
-				next_level = level;
-				if (CHAPTERS.Length > chapter) {
-					curr_chapter_count = CHAPTERS [chapter];
+				levelInChapter = level;
+				if (chapters.Length > chapter) {
+					curr_chapter_count = chapters [chapter];
 				}
 				level -= curr_chapter_count;
 
@@ -42,17 +42,17 @@ namespace WordCross.Controller
 				chapter++;
 			}
 
-			return new int[]{chapter,next_level};
+			return new int[]{chapter,levelInChapter};
 		}
 
 		public static int GetChapterLevelCount(int chapter){
 			
-			int[] CHAPTERS = WordCross.Common.Constants.CHAPTERS;
+			int[] chapters = WordCross.Common.Constants.CHAPTERS;
 
 			// Chapters beyond the table length repeat the last configured size.
-			int currChapterLevelCount = CHAPTERS[CHAPTERS.Length - 1];
-			if (CHAPTERS.Length > chapter) {
-				currChapterLevelCount = CHAPTERS [chapter];
+			int currChapterLevelCount = chapters[chapters.Length - 1];
+			if (chapters.Length > chapter) {
+				currChapterLevelCount = chapters [chapter];
 			}
 
 			return currChapterLevelCount;

@@ -9,17 +9,13 @@ namespace WordCross.Controller
         public Image locked;
         public Text chapterLevel;
 
-        public ChapterStatus()
-        {
-        }
-
         /// <summary>
         /// Status 0 shows the lock, 1 shows progress text, 2 shows the unlocked image; other values
         /// change nothing.
         /// </summary>
         public void SetStatus(int status, int chapter, int levelOfChapter)
         {
-			int CHAPTER_LEVEL_COUNT = Controller.ChapterHelper.GetChapterLevelCount(chapter);
+			int chapterLevelCount = Controller.ChapterHelper.GetChapterLevelCount(chapter);
 			switch (status)
             {
                 case 0:
@@ -33,7 +29,7 @@ namespace WordCross.Controller
                     this.chapterLevel.gameObject.SetActive(true);
 					// Displays one-based progress, e.g. levelOfChapter 3 in a 10-level chapter
 					// reads "4 / 10".
-					this.chapterLevel.text = (levelOfChapter + 1) + " / " + CHAPTER_LEVEL_COUNT;
+					this.chapterLevel.text = (levelOfChapter + 1) + " / " + chapterLevelCount;
 					break;
                 case 2:
                     this.locked.gameObject.SetActive(false);

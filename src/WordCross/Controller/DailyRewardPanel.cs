@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using WordCross.Config;
 using WordCross.Entity;
 using WordCross.Model;
-using ShortcutExtensions46 = DG.Tweening.ShortcutExtensions46;
 
 namespace WordCross.Controller {
     /// <summary>
@@ -44,7 +43,7 @@ namespace WordCross.Controller {
             DailyRewardDay[] days = ConfigManager.GetInstance().DailyRewards.rewardDays;
             List<string> playerDays = playerEntity.DailyRewardDays;
 
-            int playerPlayedDays = playerDays.Count;
+            int claimedDays = playerDays.Count;
 
             // Claims are matched by local date string, e.g. "20240105", so changing the device
             // clock or time zone shifts which day counts as today.
@@ -53,10 +52,10 @@ namespace WordCross.Controller {
 
                 DailyRewardItem aDailyRewardItem = null;
                 int itemDay = i;
-                if (playerPlayedDays > itemDay) {
+                if (claimedDays > itemDay) {
                     aDailyRewardItem = Instantiate(dailyRewardItemPrefeb3);
                 }
-                else if (playerPlayedDays < itemDay) {
+                else if (claimedDays < itemDay) {
                     aDailyRewardItem = Instantiate(dailyRewardItemPrefeb1);
                 }
                 else {
@@ -91,9 +90,9 @@ namespace WordCross.Controller {
             float containerHeight = GetComponentInChildren<ScrollRect>().transform.GetComponent<RectTransform>().rect.height;
             // Assumes each row is 140 units tall. For example, with 7 days, 2 claimed and a
             // 420-high view, the list scrolls to 140*5-420 = 280.
-            float dy = 140 * (days.Length - playerPlayedDays) - containerHeight;
+            float dy = 140 * (days.Length - claimedDays) - containerHeight;
             container.anchoredPosition = new Vector2(container.localPosition.x, 0);
-            ShortcutExtensions46.DOAnchorPosY(container, dy, 2f);
+            container.DOAnchorPosY(dy, 2f);
 
         }
 

@@ -18,10 +18,10 @@ namespace WordCross.Controller
             _LineRenderer = GetComponent<LineRenderer>();
         }
 
-        public void UpdatePoints(Vector3[] iPoints)
+        public void UpdatePoints(Vector3[] points)
         {
             // An empty selection clears the line.
-            if (iPoints.Length == 0)
+            if (points.Length == 0)
             {
                 Reset();
                 return;
@@ -29,10 +29,10 @@ namespace WordCross.Controller
 
             // Subdivides the path with 8 as the smoothing factor so the line curves through the
             // letters.
-            var aList = iTween.GetSmoothPoints(iPoints, 8);
+            var smoothPoints = iTween.GetSmoothPoints(points, 8);
 
-            _LineRenderer.positionCount = aList.Count;
-            _LineRenderer.SetPositions(aList.ToArray());
+            _LineRenderer.positionCount = smoothPoints.Count;
+            _LineRenderer.SetPositions(smoothPoints.ToArray());
         }
 
         public void Reset()

@@ -63,11 +63,11 @@ namespace WordCross.Controller
         {
             if (currMissionIndex < 7)
             {
-                buttons[3].gameObject.SetActive(false);
+                buttons[(int)MenuType.DAILY].gameObject.SetActive(false);
             }
             else
             {
-                buttons[3].gameObject.SetActive(true);
+                buttons[(int)MenuType.DAILY].gameObject.SetActive(true);
             }
         }
 
@@ -78,7 +78,7 @@ namespace WordCross.Controller
         public void Show()
         {
             ResetAllComponents();
-            buttons[0].Selected();
+            buttons[(int)MenuType.SETTING].Selected();
             settingPanel.gameObject.SetActive(true);
             mask.SetActive(true);
 

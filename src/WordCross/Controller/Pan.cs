@@ -88,10 +88,10 @@ namespace WordCross.Controller
             ReloadStir(theme);
         }
 
-        public void Load(Mission iMssion)
+        public void Load(Mission mission)
         {
             pending = false;
-            _LetterStr = iMssion.letters;
+            _LetterStr = mission.letters;
             ThemeObject theme = Themes.instance.GetCurrTheme();
             ReloadStir(theme);
             // ReloadPanLetter reads _LetterStr, so the mission letters must be set before this
@@ -197,7 +197,7 @@ namespace WordCross.Controller
             _LetterWorldPositions = null;
             _MousePoint = Vector3.one;
             _CurrentSelectedPositions.Clear();
-            GetComponent<Transform>().localScale = Vector3.one;
+            transform.localScale = Vector3.one;
         }
 
         public void DisableStir()
@@ -415,7 +415,7 @@ namespace WordCross.Controller
             char[] chars = word.ToCharArray();
             foreach (char ch in chars)
             {
-                for (int i = 0; i < _LetterStr.ToCharArray().Length; i++)
+                for (int i = 0; i < _LetterStr.Length; i++)
                 {
                     if (_LetterStr[i].Equals(ch))
                     {

@@ -32,7 +32,7 @@ namespace WordCross.Controller
 			}
 			// The int overload of Random.Range excludes the max, so the tilt is a whole degree
 			// from -10 to 9.
-			panLetterTransform.localRotation = Quaternion.Euler (new Vector3 (0, 0, (float)Random.Range (-10, 10)));
+			panLetterTransform.localRotation = Quaternion.Euler (new Vector3 (0, 0, Random.Range (-10, 10)));
 			transform.SetParent (parent);
 			transform.localScale = new Vector3 (scale, scale, scale);
 		}

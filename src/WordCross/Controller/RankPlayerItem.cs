@@ -22,7 +22,7 @@ namespace WordCross.Controller
             }
             else
             {
-                this.name.text = string.Empty + name;
+                this.name.text = name;
             }
             // The level arrives 0-based and is shown 1-based, so 0 displays as "1".
             this.level.text = string.Empty + (level + 1);

@@ -20,9 +20,9 @@ namespace WordCross.Controller {
 			// type value.
 			selected.SetParent (items [index].transform, false);
 
-			HashSet<int> unlockStates = PlayerManager.GetInstance ().GetThemeStates ();
+			HashSet<int> unlockedThemes = PlayerManager.GetInstance ().GetThemeStates ();
 			for (int i = 0; i < items.Length; i++) {
-				if (unlockStates.Contains ((int)items [i].theme)) {
+				if (unlockedThemes.Contains ((int)items [i].theme)) {
 					items [i].Unlock ();
 				} else {
 					items [i].Locked ();

@@ -54,14 +54,14 @@ namespace WordCross.Controller {
 			}
 
 			MissionWord maxWord = null;
-			foreach (MissionWord mwx in missionWords) {
-				if (mwx.Completed) {
+			foreach (MissionWord missionWord in missionWords) {
+				if (missionWord.Completed) {
 					continue;
 				}
 				if (maxWord == null) {
-					maxWord = mwx;
-				} else if (maxWord.Word.Length < mwx.Word.Length) {
-					maxWord = mwx;
+					maxWord = missionWord;
+				} else if (maxWord.Word.Length < missionWord.Word.Length) {
+					maxWord = missionWord;
 				}
 			}
 
@@ -88,11 +88,11 @@ namespace WordCross.Controller {
 			// 1. cell not dict selected ，输出第一个词
 			if(!cell.DictSelected){
 				// Every selection is cleared first, so only the new word stays highlighted.
-				foreach(Cell cx in this.cells){
-					if(cx == null){
+				foreach(Cell aCell in this.cells){
+					if(aCell == null){
 						continue;
 					}
-					cx.UnSelectCell();
+					aCell.UnSelectCell();
 				}
 				foreach(int pos in missionWords[0].Positions){
 					Cell c = this.cells[pos];
@@ -116,8 +116,8 @@ namespace WordCross.Controller {
 						if(pos == cell._CellPosition.index){
 							continue;
 						}
-						Cell ce = this.cells[pos];
-						if(ce.DictSelected){
+						Cell otherCell = this.cells[pos];
+						if(otherCell.DictSelected){
 							selectedIndex = i;
 							break;
 						}
@@ -151,8 +151,6 @@ namespace WordCross.Controller {
 			_CellSize = this.size;
 
 			var mission = MissionManager.GetInstance ().GetMission ();
-
-			List<MissionWord> missionWordInfoList = mission.MissionWordInfos;
 
 			this._Row = mission.H;
 			this._Col = mission.W;
@@ -213,8 +211,7 @@ namespace WordCross.Controller {
 		}
 
 		public Sequence AnimCorrectAnswerWithHint (List<MissionWord> iMissionWordInfoList){
-			Sequence seq = DOTween.Sequence();
-			return seq;
+			return DOTween.Sequence();
 		}
 			
 		// 显示正确答案
@@ -245,9 +242,9 @@ namespace WordCross.Controller {
 			Cell prefebCell = theme.prefebCell;
 
 			// cell 是个预制的对象，包含了所有的背景和动画类容
-			Cell obj = Instantiate (prefebCell) as Cell;
+			Cell obj = Instantiate (prefebCell);
 			RectTransform objRect = obj.GetComponent<RectTransform> ();
-			objRect.SetParent (GetComponent<Transform> ());
+			objRect.SetParent (transform);
 
 			// 根据 init 计算X, Y
 			float x = WordRegion.GetPosition (_Col, pos.x, _CellSize, gap);
@@ -258,7 +255,7 @@ namespace WordCross.Controller {
 			// The prefab is built for a cell of width size, so scaling gives the fitted _CellSize.
 			objRect.localScale = Vector3.one * (_CellSize/this.size);
 
-			obj.Init (pos, missionCell.letter, GetComponent<Transform> (),new Vector3 (x, y), Vector3.one * (_CellSize/this.size));
+			obj.Init (pos, missionCell.letter, transform,new Vector3 (x, y), Vector3.one * (_CellSize/this.size));
 
 			cells [pos.index] = obj;
 
@@ -293,8 +290,8 @@ namespace WordCross.Controller {
 			Sequence seq = DOTween.Sequence ();
 
 			int index = 0;
-			foreach (MissionCell posStatus in missionCells) {
-				Cell aCell = this.cells [posStatus.cellPosition.index];
+			foreach (MissionCell missionCell in missionCells) {
+				Cell aCell = this.cells [missionCell.cellPosition.index];
 				seq.InsertCallback (0.08f*index, delegate {
 					aCell.Hint();
 				});
@@ -304,8 +301,8 @@ namespace WordCross.Controller {
 
 		public void Lightning(List<MissionCell> missionCells){
 			
-			foreach (MissionCell posStatus in missionCells) {
-				Cell aCell = this.cells [posStatus.cellPosition.index];
+			foreach (MissionCell missionCell in missionCells) {
+				Cell aCell = this.cells [missionCell.cellPosition.index];
 				aCell.HintLightning ();
 			}
 		}	
@@ -333,8 +330,8 @@ namespace WordCross.Controller {
 		//单元格展示talker气泡时高亮显示
 		public void SetWordHighLight(string word){
 			Mission mission = MissionManager.GetInstance ().GetMission ();
-			MissionWord missioWord = mission.GetMissionWord (word);
-			foreach(int pos in missioWord.Positions){
+			MissionWord missionWord = mission.GetMissionWord (word);
+			foreach(int pos in missionWord.Positions){
 				// Cells are reparented under temp2 without moving. ClearHighLight puts them back.
 				cells [pos].transform.SetParent (temp2, true);
 				cells [pos].MarkForPlayGuide ();
@@ -372,16 +369,15 @@ namespace WordCross.Controller {
 
 		// 从上到下，从右到左隐藏
 		public void Hide(){
-			// The names are swapped: rows holds the column count and cols holds the row count.
 			// Each pass of k covers one anti-diagonal (row + column = k), from the last to the
 			// first, and all its cells share one delay step.
-			int rows = this._Col;
-			int cols = this._Row;
+			int colCount = this._Col;
+			int rowCount = this._Row;
 			int index = 0;
-			for(int k = rows + cols - 2; k >= 0; k--){
-				for(int j = rows-1; j >= 0; j--){
+			for(int k = colCount + rowCount - 2; k >= 0; k--){
+				for(int j = colCount-1; j >= 0; j--){
 					int i = k - j;
-					if(i < 0 || i >= cols){
+					if(i < 0 || i >= rowCount){
 						continue;
 					}
 					// i is the row and j the column, which matches the pos.index layout of row *
@@ -420,17 +416,17 @@ namespace WordCross.Controller {
 		//获取当前未完成的Cell
 		public List<Cell> GetAllNotFinishedCells(){
 			
-			List<Cell> cells = new List<Cell> ();
+			List<Cell> result = new List<Cell> ();
 			Mission mission = MissionManager.GetInstance ().GetMission ();
 			List<MissionWord> missionWordInfoList = mission.MissionWordInfos;
 			foreach (MissionWord missionwordInfo in missionWordInfoList) {
 				if (!missionwordInfo.Completed) {
 					foreach (int pos in missionwordInfo.Positions) {
-						cells.Add (this.cells [pos]);
+						result.Add (this.cells [pos]);
 					}
 				}
 			}
-			return cells;
+			return result;
 		}
 	}
 }
