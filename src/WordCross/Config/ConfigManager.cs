@@ -77,10 +77,8 @@ namespace WordCross.Config
         /// </summary>
         private string GetPath()
         {
-            string path = null;
             Debug.Log("platform:android");
-            path = Application.dataPath + "!assets/levels.ab";
-            return path;
+            return Application.dataPath + "!assets/levels.ab";
         }
         
         /// <summary>
@@ -95,19 +93,19 @@ namespace WordCross.Config
                 yield break;
             }
 
-            Debug.Log("==加载AccessBundle文件");
+            Debug.Log("==加载AssetBundle文件");
 
             string path = GetPath();
-            AssetBundleCreateRequest aAssetBundleCreateRequest = AssetBundle.LoadFromFileAsync(path);
+            AssetBundleCreateRequest bundleRequest = AssetBundle.LoadFromFileAsync(path);
 
             Debug.LogWarning("==[start]加载关卡配置文件1");
-            while (!aAssetBundleCreateRequest.isDone)
+            while (!bundleRequest.isDone)
             {
                 yield return null;
             }
 
             // The text is read here so the background task only parses a plain string.
-            TextAsset levelsAsset = aAssetBundleCreateRequest.assetBundle.LoadAsset<TextAsset>("levels");
+            TextAsset levelsAsset = bundleRequest.assetBundle.LoadAsset<TextAsset>("levels");
             string levelsText = levelsAsset.text;
 
             Task levelsTask = Task.Run(() => {
@@ -128,7 +126,7 @@ namespace WordCross.Config
             Debug.LogWarning("==[close]加载每日奖励文件");
             
             // The asset must be a DailyRewardConfig or this cast throws.
-            DailyRewardConfig dailyRewardConfig = (DailyRewardConfig)(object)request.asset;
+            DailyRewardConfig dailyRewardConfig = (DailyRewardConfig)request.asset;
             Task dailyRewardTask = Task.Run(() => {
                 SetDailyRewards(dailyRewardConfig);
             });
@@ -154,8 +152,8 @@ namespace WordCross.Config
             }
             IDictionary<string, WordExplain> map = ConfigManager.GetInstance().GetExplainMap();
             WordExplain explain = null;
-            bool bcnt = map.TryGetValue(word, out explain);
-            if (bcnt == false) {
+            bool found = map.TryGetValue(word, out explain);
+            if (found == false) {
                 return null;
             }
             return explain;

@@ -40,13 +40,13 @@ namespace WordCross.Controller
 		/// <summary>
 		/// 棋盘游戏背景
 		/// </summary>
-		UnityEngine.UI.Image gameObjectBackGroud;
+		UnityEngine.UI.Image backgroundImage;
 
 		/// <summary>
 		/// 自己
 		/// 操作棋盘的背景
 		/// </summary>
-		UnityEngine.UI.Image gameObjectWoodBackGroud;
+		UnityEngine.UI.Image woodBackgroundImage;
 
 		/// <summary>
 		/// 背景主题装饰
@@ -106,7 +106,6 @@ namespace WordCross.Controller
 			if(isIphoneX)
 			{
 				float offset = 72.28571f;
-				float offsetPos = 21f;
 				mainContainer.offsetMax = new Vector2(0, -offset);
 				mainContainer.offsetMin = new Vector2(0,offset);
 
@@ -188,8 +187,8 @@ namespace WordCross.Controller
 
 		void HandleOnFacebookLoginCompleteEvent()
 		{
-			int num = MissionManager.GetInstance().GetCurrMissionIndex();
-			FirebaseEventPlugin.FacebookLogin(num);
+			int missionIndex = MissionManager.GetInstance().GetCurrMissionIndex();
+			FirebaseEventPlugin.FacebookLogin(missionIndex);
 
 			var player = PlayerManager.GetInstance().GetPlayer();
 			if (!string.IsNullOrEmpty(player.firebaseId))
@@ -417,7 +416,7 @@ namespace WordCross.Controller
 		/// 进入某个关卡
 		/// </summary>
 		/// <param name="mission">Mission.</param>
-		void Enter(Mission iMission)
+		void Enter(Mission mission)
 		{
 			Debug.Log("进入当前关卡！");
 
@@ -427,22 +426,22 @@ namespace WordCross.Controller
 
 			ThemeObject theme = Themes.instance.GetCurrTheme();
 
-			rPan.Load(iMission);
+			rPan.Load(mission);
 			rWordRegion.Reload();
 
-			title.text = "LEVEL "+(iMission.playMissionIndex+1);
+			title.text = "LEVEL "+(mission.playMissionIndex+1);
 
 			ReloadTextPreview(theme);
 			ReloadBackground(theme);
 			ReloadButtons(theme);
 			ReloadMissionItems();
-			ReloadStarBuf(iMission);
-			ReloadEnableComponent(iMission);
-			ReloadPrmotion(iMission);
-			ReloadAds(iMission);
-			ReloadMenu(iMission);
+			ReloadStarBuf(mission);
+			ReloadEnableComponent(mission);
+			ReloadPromotion(mission);
+			ReloadAds(mission);
+			ReloadMenu(mission);
 
-			Show(iMission);
+			Show(mission);
 		}
 
 		void ReloadMenu(Mission mission)
@@ -552,7 +551,7 @@ namespace WordCross.Controller
 			}
 		}
 
-		void ReloadPrmotion(Mission mission)
+		void ReloadPromotion(Mission mission)
 		{
 			if(mission.Passed){
 				return;
@@ -740,21 +739,21 @@ namespace WordCross.Controller
 		{
 			// Each theme object is destroyed before it is rebuilt, so switching themes never
 			// stacks copies.
-			if (gameObjectBackGroud != null)
-				Destroy(gameObjectBackGroud.gameObject);
+			if (backgroundImage != null)
+				Destroy(backgroundImage.gameObject);
 
-			gameObjectBackGroud = UnityEngine.Object.Instantiate<UnityEngine.UI.Image>(theme.prefebBackGround);
-			gameObjectBackGroud.transform.SetParent(canvas, false);
+			backgroundImage = UnityEngine.Object.Instantiate<UnityEngine.UI.Image>(theme.prefebBackGround);
+			backgroundImage.transform.SetParent(canvas, false);
 			// The background goes first so it draws behind everything else on the canvas.
-			gameObjectBackGroud.transform.SetAsFirstSibling();
-			gameObjectBackGroud.transform.localScale = Vector3.one;
+			backgroundImage.transform.SetAsFirstSibling();
+			backgroundImage.transform.localScale = Vector3.one;
 
-			if (gameObjectWoodBackGroud != null)
-				Destroy(gameObjectWoodBackGroud.gameObject);
+			if (woodBackgroundImage != null)
+				Destroy(woodBackgroundImage.gameObject);
 
-			gameObjectWoodBackGroud = Instantiate<UnityEngine.UI.Image>(theme.prefebWoodBackGround);
-			gameObjectWoodBackGroud.transform.SetParent(buttom, false);
-			gameObjectWoodBackGroud.transform.localScale = Vector3.one;
+			woodBackgroundImage = Instantiate<UnityEngine.UI.Image>(theme.prefebWoodBackGround);
+			woodBackgroundImage.transform.SetParent(buttom, false);
+			woodBackgroundImage.transform.localScale = Vector3.one;
 
 
 			if (gameObjectDecorate != null)
@@ -766,7 +765,7 @@ namespace WordCross.Controller
 
 			// Sibling order is set after all three objects are made: the board background at the
 			// back of the bottom area, the decoration on top of the top area.
-			gameObjectWoodBackGroud.transform.SetSiblingIndex(0);
+			woodBackgroundImage.transform.SetSiblingIndex(0);
 			gameObjectDecorate.transform.SetAsLastSibling();
 		}
 
@@ -957,7 +956,7 @@ namespace WordCross.Controller
 		public void ContactUs()
 		{
 			string deviceId = StorageManager.GetInstance().GetDeviceId();
-			string firebaseId = (FirebasePlugin.GetInstance().GetFirebaseId() == null) ? string.Empty : (FirebasePlugin.GetInstance().GetFirebaseId());
+			string firebaseId = FirebasePlugin.GetInstance().GetFirebaseId() ?? string.Empty;
 			string info = String.Format("Please don't delete the important info below!\n {0}_{1}", deviceId, firebaseId);
 			MobileNativeShare.ShareText(Constants.address + "\n" + info, Constants.subject);
 		}

@@ -119,35 +119,35 @@ namespace WordCross.Dialog {
 			MissionResult result = MainController.instance.GetMissionResult ();
 			PlayerEntity player = PlayerManager.GetInstance().GetPlayer();
 			// Returns two neighbours, either of which may be null.
-			PlayerFriend[] pf_tmp = PlayerRelationManager.GetInstance().GetLeftAndRightPlayerFriends(result.lastScore, result.lastMission.CurrMissionIndex);
+			PlayerFriend[] neighbours = PlayerRelationManager.GetInstance().GetLeftAndRightPlayerFriends(result.lastScore, result.lastMission.CurrMissionIndex);
 
-			PlayerFriend lp = pf_tmp[0];
-			PlayerFriend rp = pf_tmp[1];
+			PlayerFriend leftFriend = neighbours[0];
+			PlayerFriend rightFriend = neighbours[1];
 
 			meItem = Instantiate(rankPlayerItemPrefeb);
 			meItem.transform.SetParent(mePosition, false);
 			string me_url = FacebookPlugin.GetHeadImageUrl(player.facebookId, 100, 100);
 			meItem.SetData(player.Nickname, result.lastMission.CurrMissionIndex, me_url);
 
-			if (lp != null)
+			if (leftFriend != null)
 			{
 				lpItem = Instantiate(rankPlayerItemPrefeb);
 				lpItem.transform.SetParent(lpPosition, false);
-				string lp_url = FacebookPlugin.GetHeadImageUrl(lp.facebookId, 100, 100);
-				lpItem.SetData(lp.nickname, lp.currMissionIndex, lp_url); 
+				string lp_url = FacebookPlugin.GetHeadImageUrl(leftFriend.facebookId, 100, 100);
+				lpItem.SetData(leftFriend.nickname, leftFriend.currMissionIndex, lp_url); 
 			}
 
-			if (rp != null)
+			if (rightFriend != null)
 			{
 				rpItem = Instantiate(rankPlayerItemPrefeb);
 				rpItem.transform.SetParent(rpPosition, false);
-				string rp_url = FacebookPlugin.GetHeadImageUrl(rp.facebookId, 100, 100);
-				rpItem.SetData(rp.nickname, rp.currMissionIndex, rp_url);
+				string rp_url = FacebookPlugin.GetHeadImageUrl(rightFriend.facebookId, 100, 100);
+				rpItem.SetData(rightFriend.nickname, rightFriend.currMissionIndex, rp_url);
 			}
 
-			// Only true when rp exists, so ShowRankAnim may use rpItem whenever playRankAnim is
+			// Only true when rightFriend exists, so ShowRankAnim may use rpItem whenever playRankAnim is
 			// set.
-			if (rp != null && rp.currMissionIndex < result.lastMission.playMissionIndex)
+			if (rightFriend != null && rightFriend.currMissionIndex < result.lastMission.playMissionIndex)
 			{
 				playRankAnim = true;
 			}

@@ -93,7 +93,7 @@ namespace WordCross.Entity
                 var updateTime = TimeUtil.ParseDateTime(Updatetime);
                 if(updateTime.Date != current.Date)
                 {
-                    LoginDays = LoginDays += 1;
+                    LoginDays += 1;
                 }
                 Updatetime = (int)DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1)).TotalSeconds;
             }
@@ -113,8 +113,8 @@ namespace WordCross.Entity
         /// </summary>
         public static DataSet ConvertFromFirebase(DataSnapshot snapshot)
         {
-            string modulesText = snapshot.GetRawJsonValue();
-            DataSet dataset = JsonConvert.DeserializeObject<DataSet>(modulesText);
+            string json = snapshot.GetRawJsonValue();
+            DataSet dataset = JsonConvert.DeserializeObject<DataSet>(json);
 
             DataSnapshot modulesSnapShot = snapshot.Child("modules");
             foreach(DataSnapshot child in modulesSnapShot.Children)

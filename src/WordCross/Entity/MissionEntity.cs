@@ -124,7 +124,7 @@ namespace WordCross.Entity
         /// Only hidden words flagged true are kept; Combo is left at 0 and the passed sets are
         /// stored as given, not copied.
         /// </summary>
-        public static MissionEntity ValueOf(int currMission, HashSet<string> dictWords, HashSet<string> answerWords, Dictionary<string, bool> hiddenWords, HashSet<int> hints, int score, int CurHiddenWordCount, int AllHiddenWordCount, int HiddeWordRewardCount, int HiddeWordRewardAdCount)
+        public static MissionEntity ValueOf(int currMission, HashSet<string> dictWords, HashSet<string> answerWords, Dictionary<string, bool> hiddenWords, HashSet<int> hints, int score, int curHiddenWordCount, int allHiddenWordCount, int hiddeWordRewardCount, int hiddeWordRewardAdCount)
         {
             MissionEntity mission = new MissionEntity();
             mission.DictWords = dictWords;
@@ -133,7 +133,7 @@ namespace WordCross.Entity
 
             foreach (var item in hiddenWords)
             {
-                if(item.Value == true)
+                if(item.Value)
                 {
                     mission.HiddenWords.Add(item.Key);
                 }
@@ -141,10 +141,10 @@ namespace WordCross.Entity
 
             mission.Hints = hints;
             mission.Score = score;
-            mission.CurHiddenWordCount = CurHiddenWordCount;
-            mission.AllHiddenWordCount = AllHiddenWordCount;
-            mission.HiddeWordRewardCount = HiddeWordRewardCount;
-            mission.HiddeWordRewardAdCount = HiddeWordRewardAdCount;
+            mission.CurHiddenWordCount = curHiddenWordCount;
+            mission.AllHiddenWordCount = allHiddenWordCount;
+            mission.HiddeWordRewardCount = hiddeWordRewardCount;
+            mission.HiddeWordRewardAdCount = hiddeWordRewardAdCount;
 
             return mission;
         }
