@@ -14,7 +14,7 @@ namespace WordCross.Model
         /// </summary>
         public static Account ValueOf(string device)
         {
-            return new Account { device = device, loaded = false, expire = 0}; ;
+            return new Account { device = device, loaded = false, expire = 0};
         }
 
         /// <summary>

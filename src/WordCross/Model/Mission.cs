@@ -94,14 +94,14 @@ namespace WordCross.Model
 		/// Rebuilds an in-progress level from saved state; answer words must be added before saved
 		/// answers, hidden flags and hints are applied, since those look up cells and words.
 		/// </summary>
-		public static Mission ValueOf(LevelModel model, MissionEntity iMissionEntity)
+		public static Mission ValueOf(LevelModel model, MissionEntity entity)
 		{
 			var info = new Mission();
-			int[] level = ChapterHelper.GetChapterLevel(iMissionEntity.CurrMission);
+			int[] level = ChapterHelper.GetChapterLevel(entity.CurrMission);
 			info.ChapterIdx = level[0];
 			info.MissionIdx = level[1];
-			info.CurrMissionIndex = iMissionEntity.CurrMission;
-			info.playMissionIndex = iMissionEntity.CurrMission;
+			info.CurrMissionIndex = entity.CurrMission;
+			info.playMissionIndex = entity.CurrMission;
 			info.W = model.w;
 			info.H = model.h;
 			
@@ -122,24 +122,24 @@ namespace WordCross.Model
 				info.HiddenWords.Add(w, false);
 			}
 			// Saved hidden words absent from the level data are ignored.
-			foreach (var w in iMissionEntity.HiddenWords)
+			foreach (var w in entity.HiddenWords)
 			{
 				if(info.HiddenWords.ContainsKey(w))
 				{
 					info.HiddenWords[w] = true;
 				}
 			}
-			foreach (var w in iMissionEntity.AnswerWords)
+			foreach (var w in entity.AnswerWords)
 			{
 				info.SetAnswerWord(w);
 			}
 
-			foreach (var w in iMissionEntity.DictWords)
+			foreach (var w in entity.DictWords)
 			{
 				info.DictWords.Add(w);
 			}
 
-			foreach (var h in iMissionEntity.Hints)
+			foreach (var h in entity.Hints)
 			{
 				// A saved hint index must point to a cell that belongs to some word, or this
 				// throws on a null cell.
@@ -147,14 +147,14 @@ namespace WordCross.Model
 			}
 
 			info.Passed = false;
-			info.Score = iMissionEntity.Score;
+			info.Score = entity.Score;
 			info.Combo = 0;
 
-			info.CurrMissionIndex = iMissionEntity.CurrMission;
-			info.CurHiddenWordCount = iMissionEntity.CurHiddenWordCount;
-			info.AllHiddenWordCount = iMissionEntity.AllHiddenWordCount;
-			info.HiddeWordRewardCount = iMissionEntity.HiddeWordRewardCount;
-			info.HiddeWordRewardAdCount = iMissionEntity.HiddeWordRewardAdCount;
+			info.CurrMissionIndex = entity.CurrMission;
+			info.CurHiddenWordCount = entity.CurHiddenWordCount;
+			info.AllHiddenWordCount = entity.AllHiddenWordCount;
+			info.HiddeWordRewardCount = entity.HiddeWordRewardCount;
+			info.HiddeWordRewardAdCount = entity.HiddeWordRewardAdCount;
 			return info;
 		}
 
@@ -269,17 +269,17 @@ namespace WordCross.Model
 
 		public MissionActionResult Ligh()
 		{
-			var res2 = TryLightning ();
+			var litCells = TryLightning ();
 
 			var missionWords = UpdateMissionWords ();
 			var starbufPositions = UpdateStarBuf ();
 			if (missionWords.Count > 0)
 			{
 				var scores = AnswerSuccess (missionWords.ToArray());
-				return MissionActionResult.ValueOfLigh (SubmitResultStatus.CORRECT, res2, starbufPositions, scores);
+				return MissionActionResult.ValueOfLigh (SubmitResultStatus.CORRECT, litCells, starbufPositions, scores);
 			}
 			else
-				return MissionActionResult.ValueOfLigh (SubmitResultStatus.EMPTY, res2, starbufPositions, null);
+				return MissionActionResult.ValueOfLigh (SubmitResultStatus.EMPTY, litCells, starbufPositions, null);
 		}
 
 		public bool Dict(string word){
@@ -301,26 +301,25 @@ namespace WordCross.Model
 		{
 			// Answers are compared in lower case; null becomes empty, which matches no word.
 			word = word == null ? string.Empty : word.ToLower ();
-			bool ret1 = TryExistedWord(word);
-			if (ret1)
+			if (TryExistedWord(word))
 			{
 				return MissionActionResult.ValueOfExistedWord ();
 			}
 
-			var res2 = TryAnswerWord(word);
+			var completedCells = TryAnswerWord(word);
 
 			// Hidden words are checked after the grid update so a word that is both hidden and an
 			// answer fills its cells before returning as hidden.
-			var ret3 = TryHiddenWords(word);
-			if (ret3 == 0)
+			var hiddenStatus = TryHiddenWords(word);
+			if (hiddenStatus == 0)
 			{
 				var scores = AnswerHidden (word);
 				this.HiddenWords [word] = true;
-				return MissionActionResult.ValueOfAnswerHiddenWord (res2, SubmitResultStatus.HIDDEN_CORRECT, scores);
+				return MissionActionResult.ValueOfAnswerHiddenWord (completedCells, SubmitResultStatus.HIDDEN_CORRECT, scores);
 			}
-			else if (ret3 == 1)
+			else if (hiddenStatus == 1)
 			{
-				return MissionActionResult.ValueOfAnswerHiddenWord (res2, SubmitResultStatus.HIDDEN_EXISTED, null);
+				return MissionActionResult.ValueOfAnswerHiddenWord (completedCells, SubmitResultStatus.HIDDEN_EXISTED, null);
 			}
 
 			{
@@ -333,7 +332,7 @@ namespace WordCross.Model
 				{
 					var scores = AnswerSuccess (missionWords.ToArray ());
 					var starbufPositions = UpdateStarBuf ();
-					return MissionActionResult.ValueOfAnswerCorrect (res2, starbufPositions, scores);
+					return MissionActionResult.ValueOfAnswerCorrect (completedCells, starbufPositions, scores);
 				}
 			}
 		}
@@ -437,11 +436,11 @@ namespace WordCross.Model
 			if (this.Passed)
 				return 2;
 
-			bool ret;
-			bool b = this.HiddenWords.TryGetValue (word, out ret);
-			if (!b)
+			bool alreadyFound;
+			bool isHiddenWord = this.HiddenWords.TryGetValue (word, out alreadyFound);
+			if (!isHiddenWord)
 				return 2;
-			return ret ? 1 : 0;
+			return alreadyFound ? 1 : 0;
 		}
 
 		/// <summary>
@@ -542,7 +541,7 @@ namespace WordCross.Model
 			var ret = new List<string> ();
 			var cellIdx = GetCellIndex (aCellPosition.x, aCellPosition.y);
 			var cell = Cells [cellIdx];
-			foreach (var mWord in cell.misionWords)
+			foreach (var mWord in cell.missionWords)
 			{
 				if (mWord.Completed)
 					continue;
@@ -560,7 +559,7 @@ namespace WordCross.Model
 			var ret = new List<MissionWord> ();
 			var cellIdx = GetCellIndex (aCellPosition.x, aCellPosition.y);
 			var cell = Cells [cellIdx];
-			foreach (var mWord in cell.misionWords)
+			foreach (var mWord in cell.missionWords)
 			{
 				if (mWord.Completed)
 					continue;
@@ -578,7 +577,7 @@ namespace WordCross.Model
 			var ret = new List<string> ();
 			var cellIdx = GetCellIndex (aCellPosition.x, aCellPosition.y);
 			var cell = Cells [cellIdx];
-			foreach (var mWord in cell.misionWords)
+			foreach (var mWord in cell.missionWords)
 			{
 				if (mWord.Completed)
 				{
@@ -614,7 +613,7 @@ namespace WordCross.Model
 				if (this.Cells [i].state == CellState.HINT || this.Cells [i].state == CellState.COMPLETE)
 					continue;
 				
-				if (this.Cells [i].misionWords.Count > 1)
+				if (this.Cells [i].missionWords.Count > 1)
 					continue;
 				
 				if (this.Cells [i].starbufReward != null)
@@ -640,7 +639,7 @@ namespace WordCross.Model
 				{
 					this.Cells [idx] = MissionCell.ValueOf (aLevelWordModel.w [i].ToString(), GetCellPosition(idx));
 				}
-				this.Cells [idx].misionWords.Add (word);
+				this.Cells [idx].missionWords.Add (word);
 			}
 		}
 
@@ -703,7 +702,7 @@ namespace WordCross.Model
 	{
 		public CellPosition cellPosition;
 		public CellState state;
-		public HashSet<MissionWord> misionWords;
+		public HashSet<MissionWord> missionWords;
 		public RewardItem starbufReward;
 		public string letter;
 
@@ -712,7 +711,7 @@ namespace WordCross.Model
 			return new MissionCell {
 				letter = letter,
 				state = CellState.NORMAL,
-				misionWords = new HashSet<MissionWord>(),
+				missionWords = new HashSet<MissionWord>(),
 				starbufReward = null,
 				cellPosition = cellPosition
 			};

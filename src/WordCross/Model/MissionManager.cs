@@ -73,7 +73,7 @@ namespace WordCross.Model
         {
             //存储重新加载后，让内存里的Mission失效
             mission = null;
-            MissionEntity storageObj = this.storage.ReloadMoudleData(
+            this.storage.ReloadModuleData(
                     Module.MISSION,
                     () =>
                     {
@@ -86,7 +86,7 @@ namespace WordCross.Model
         //初次创建存储
         private void HandleOnStorageCreateEvent(DataSet dataset)
         {
-            MissionEntity storageObj = this.storage.CreateMoudleData(
+            this.storage.CreateModuleData(
                     () =>
                     {
                         return CreateMissionEntity();
@@ -194,7 +194,7 @@ namespace WordCross.Model
                 // Null means the item could not be deducted, and callers must handle it.
                 return null;
             }
-            MissionActionResult mr = mission.Hint(position);
+            MissionActionResult actionResult = mission.Hint(position);
 
             // For a passed mission, bonus cells pay nothing and progress is not written back.
             if (mission.Passed)
@@ -202,12 +202,12 @@ namespace WordCross.Model
             }
             else
             {
-                ExecuteStarbuf(mr.starbufs);
+                ExecuteStarbuf(actionResult.starbufs);
                 this.storage.Update(mission.ToEntity());
                 this.storage.Persist();
             }
 
-            return mr;
+            return actionResult;
         }
 
         /// <summary>
@@ -222,19 +222,19 @@ namespace WordCross.Model
             {
                 return null;
             }
-            MissionActionResult mr = mission.Ligh();
+            MissionActionResult actionResult = mission.Ligh();
 
             if (mission.Passed)
             {
             }
             else
             {
-                ExecuteStarbuf(mr.starbufs);
+                ExecuteStarbuf(actionResult.starbufs);
                 this.storage.Update(mission.ToEntity());
                 this.storage.Persist();
             }
 
-            return mr;
+            return actionResult;
         }
 
         /// <summary>
@@ -289,23 +289,23 @@ namespace WordCross.Model
         /// <returns></returns>
         public MissionActionResult Answer(string word)
         {
-            MissionActionResult mar = mission.Answer(word);
+            MissionActionResult actionResult = mission.Answer(word);
 
             // Only Update is called here. Nothing is persisted from this method.
             if (mission.Passed)
             {
                 //关卡通关后不需要在Update关卡进度
             }
-            else if (mar.status== SubmitResultStatus.HIDDEN_CORRECT)
+            else if (actionResult.status== SubmitResultStatus.HIDDEN_CORRECT)
             {
                 this.storage.Update(mission.ToEntity());
             }
-            else if (mar.status == SubmitResultStatus.CORRECT)
+            else if (actionResult.status == SubmitResultStatus.CORRECT)
             {
-                ExecuteStarbuf(mar.starbufs);
+                ExecuteStarbuf(actionResult.starbufs);
                 this.storage.Update(mission.ToEntity());
             }
-            return mar;
+            return actionResult;
         }
 
         public bool IsExtraWordEnable()
@@ -491,10 +491,9 @@ namespace WordCross.Model
 
         public int GetExtraWordLimit()
         {
-            Mission mission = MissionManager.GetInstance().GetMission();
             //领取了第一次后，领取额外单词需要10
-            int tmp = this.mission.HiddeWordRewardAdCount + this.mission.HiddeWordRewardCount;
-            switch (tmp)
+            int claimCount = this.mission.HiddeWordRewardAdCount + this.mission.HiddeWordRewardCount;
+            switch (claimCount)
             {
                 case 0:
                     return 5;
@@ -507,7 +506,7 @@ namespace WordCross.Model
                         int first = 15;
                         int next = 5;
                         //第4次及以后需要的个数
-                        return (tmp - 2) / 3 * next + first;
+                        return (claimCount - 2) / 3 * next + first;
                     }
             }
         }

@@ -429,7 +429,7 @@ namespace WordCross.Model
             PlayerEntity entity = GetPlayer();
             entity.Bank += count;
             entity.Bank = Mathf.Max(0, entity.Bank);
-            entity.Bank = Mathf.Min(500, entity.Bank);
+            entity.Bank = Mathf.Min(Constants.BANK_LIMIT_MAX, entity.Bank);
 
             Update(entity);
 
@@ -555,34 +555,34 @@ namespace WordCross.Model
         public int GetHintPrice()
         {
             PlayerEntity entity = GetPlayer();
-            int HINT_GOLD = Constants.HINT_GOLD;
+            int price = Constants.HINT_GOLD;
             if (entity.HintBuffTime >= TimeUtil.CurrentTimeSeconds())
             {
-                HINT_GOLD /= 2;
+                price /= 2;
             }
-            return HINT_GOLD;
+            return price;
         }
 
         public int GetLighPrice()
         {
             PlayerEntity entity = GetPlayer();
-            int LIGH_GOLD = Constants.LIGH_GOLD;
+            int price = Constants.LIGH_GOLD;
             if (entity.LighBuffTime >= TimeUtil.CurrentTimeSeconds())
             {
-                LIGH_GOLD /= 2;
+                price /= 2;
             }
-            return LIGH_GOLD;
+            return price;
         }
 
         public int GetDictPrice()
         {
             PlayerEntity entity = GetPlayer();
-            int DICT_GOLD = Constants.DICT_GOLD;
+            int price = Constants.DICT_GOLD;
             if (entity.DictBuffTime >= TimeUtil.CurrentTimeSeconds())
             {
-                DICT_GOLD /= 2;
+                price /= 2;
             }
-            return DICT_GOLD;
+            return price;
         }
 
         /// <summary>
@@ -715,7 +715,7 @@ namespace WordCross.Model
         private void HandleOnStorageReloadEvent(DataSet dataset)
         {
             // The factory supplies a new anonymous player when no stored player can be reloaded.
-            PlayerEntity entity = storage.ReloadMoudleData<PlayerEntity>(Module.PLAYER,
+            storage.ReloadModuleData<PlayerEntity>(Module.PLAYER,
 
             delegate ()
             {
@@ -726,7 +726,7 @@ namespace WordCross.Model
 
         private void HandleOnStorageCreateEvent(DataSet dataset)
         {
-            PlayerEntity entity = storage.CreateMoudleData(
+            storage.CreateModuleData(
 
             delegate ()
             {
@@ -754,11 +754,11 @@ namespace WordCross.Model
         /// </summary>
         private void Update(PlayerEntity player, bool immediate = false)
         {
-            DateTime currSeconds = DateTime.UtcNow;
-            long currTimeSeconds = (int)(currSeconds.Subtract(new DateTime(1970, 1, 1))).TotalSeconds;
+            DateTime now = DateTime.UtcNow;
+            long currTimeSeconds = (int)(now.Subtract(new DateTime(1970, 1, 1))).TotalSeconds;
             if (player.Lastupdate < currTimeSeconds)
             {
-                if (TimeUtil.ParseDateTime(player.Lastupdate).Date != currSeconds.Date)
+                if (TimeUtil.ParseDateTime(player.Lastupdate).Date != now.Date)
                 {
                     player.LoginDays++;
                 }

@@ -154,7 +154,7 @@ namespace WordCross.Model
                         {
                             continue;
                         }
-                        LoadFirebaseUserAsyn(player);
+                        LoadFirebaseUserAsync(player);
                     }
                 }
             }, FailureHandlerFacebookUser);
@@ -190,14 +190,14 @@ namespace WordCross.Model
         }
 
         //异步加载firebase用户
-        private void LoadFirebaseUserAsyn(PlayerFriend friend)
+        private void LoadFirebaseUserAsync(PlayerFriend friend)
         {
             //首先查询用用户ID/userIds/${firebaseId}
             FirebasePlugin.GetInstance().AsyncGetFirebaseIdWithFacebookId(friend.facebookId).ContinueWith(
             futureFirebaseId =>
             {
                 //第一次查询成功
-                if (!ActionUtils.LogTaskCompletion(futureFirebaseId, ("AsyncGetFirebaseIdWithFacebookId"))
+                if (!ActionUtils.LogTaskCompletion(futureFirebaseId, "AsyncGetFirebaseIdWithFacebookId")
                 )
                 {
                     friend.currMissionIndex = 0;
@@ -213,14 +213,14 @@ namespace WordCross.Model
                     return;
                 }
 
-                string fireabaseId = firstSnapshot.Value as string;
-                Debug.Log("==获取好友数据firebaseId:" + fireabaseId);
+                string firebaseId = firstSnapshot.Value as string;
+                Debug.Log("==获取好友数据firebaseId:" + firebaseId);
 
-                FirebasePlugin.GetInstance().AsyncReadFirebaseUsers(fireabaseId)
+                FirebasePlugin.GetInstance().AsyncReadFirebaseUsers(firebaseId)
                 .ContinueWith(futurePlayerFriend =>
                 {
                     //查询用户数据成功
-                    if (!ActionUtils.LogTaskCompletion(futurePlayerFriend, ("AsyncReadFirebaseUsers")))
+                    if (!ActionUtils.LogTaskCompletion(futurePlayerFriend, "AsyncReadFirebaseUsers"))
                     {
                         // Setting 0 marks the friend as loaded and ranks it lowest.
                         friend.currMissionIndex = 0;
@@ -242,7 +242,7 @@ namespace WordCross.Model
                     // A missing CurrMission value counts as 0. The value is parsed from its string
                     // form.
                     friend.currMissionIndex = currMissionIndexObject == null ? 0 : int.Parse(currMissionIndexObject.ToString());
-                    friend.firebaseId = fireabaseId;
+                    friend.firebaseId = firebaseId;
                     Debug.Log("===获取玩家好友:" + friend.nickname);
                 });
             });
@@ -305,8 +305,8 @@ namespace WordCross.Model
         {
             List<PlayerFriend> friends = GetInstance().GetPlayerFriends();
             
-            int leftScore = -1;
-            int rightScore = int.MaxValue;
+            int leftMission = -1;
+            int rightMission = int.MaxValue;
 
             PlayerFriend leftFriend = null;
             PlayerFriend rightFriend = null;
@@ -315,16 +315,16 @@ namespace WordCross.Model
             {
                 if (friend.currMissionIndex >= mission)
                 {
-                    if (friend.currMissionIndex >= rightScore)
+                    if (friend.currMissionIndex >= rightMission)
                         continue;
-                    rightScore = friend.currMissionIndex;
+                    rightMission = friend.currMissionIndex;
                     rightFriend = friend;
                 }
                 else
                 {
-                    if (friend.currMissionIndex <= leftScore)
+                    if (friend.currMissionIndex <= leftMission)
                         continue;
-                    leftScore = friend.currMissionIndex;
+                    leftMission = friend.currMissionIndex;
                     leftFriend = friend;
                 }
             }

@@ -141,8 +141,7 @@ namespace WordCross.Model
                 bool enable = AddPromotion(item);
                 if (enable == true)
                 {
-                    PurchaseItem purchaseItem = ConvertPurchase(item);
-                    return purchaseItem;
+                    return ConvertPurchase(item);
                 }
                 return null;
             }
@@ -154,11 +153,11 @@ namespace WordCross.Model
             PurchaseConfigItem item = null;
             // Mission indices start at 0, while promotion values are 1-based levels.
             int levelOfMissionIndex = currMissionIndex + 1;
-            foreach (PurchaseConfigItem i in levelPromotions)
+            foreach (PurchaseConfigItem candidate in levelPromotions)
             {
-                if (i.promotion.val == levelOfMissionIndex)
+                if (candidate.promotion.val == levelOfMissionIndex)
                 {
-                    item = i;
+                    item = candidate;
                     break;
                 }
             }
@@ -167,10 +166,6 @@ namespace WordCross.Model
             if (item == null && levelOfMissionIndex > 200 && levelOfMissionIndex % defaultLevelPromotion.promotion.val == 1)
             {
                 item = defaultLevelPromotion;
-            }
-            if (item == null)
-            {
-                return null;
             }
             return item;
         }
@@ -182,31 +177,27 @@ namespace WordCross.Model
             bool isFirst = player.LoginDays <= 14;
             List<PurchaseConfigItem> promotions = null;
 
-            int time = 0;
+            int promotionDay = 0;
             if (isFirst)
             {
-                time = player.LoginDays;
+                promotionDay = player.LoginDays;
                 promotions = firstPromotions;
             }
             else
             {
                 // After day 14 the daily promotions repeat in a cycle of 16: day 15 gives 1, day
                 // 29 gives 15, day 30 gives 0, day 31 gives 1 again.
-                time = (player.LoginDays - 14) & 15;
+                promotionDay = (player.LoginDays - 14) & 15;
                 promotions = dailyPromotions;
             }
             PurchaseConfigItem item = null;
-            foreach (PurchaseConfigItem i in promotions)
+            foreach (PurchaseConfigItem candidate in promotions)
             {
-                if (i.promotion.val == time)
+                if (candidate.promotion.val == promotionDay)
                 {
-                    item = i;
+                    item = candidate;
                     break;
                 }
-            }
-            if (item == null)
-            {
-                return null;
             }
             return item;
         }
@@ -228,7 +219,7 @@ namespace WordCross.Model
 
         private void HandleOnStorageReloadEvent(DataSet dataset)
         {
-            PurchaseEntity purchase = storage.ReloadMoudleData(Module.PURCHASE, () =>
+            storage.ReloadModuleData(Module.PURCHASE, () =>
             {
                 return Create();
             });
@@ -237,7 +228,7 @@ namespace WordCross.Model
 
         private void HandleOnStorageCreateEvent(DataSet dataset)
         {
-            PurchaseEntity purchase = storage.CreateMoudleData(() =>
+            storage.CreateModuleData(() =>
             {
                 return Create();
             });

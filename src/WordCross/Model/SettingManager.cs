@@ -55,7 +55,7 @@ namespace WordCross.Model
         {
             // Both reload and create fall back to SettingEntity.ValueOfDefault when building a new
             // entity.
-            var tmp = storage.ReloadMoudleData(Module.SETTING, () =>
+            storage.ReloadModuleData(Module.SETTING, () =>
             {
                 return CreateSettingEntity();
             });
@@ -63,7 +63,7 @@ namespace WordCross.Model
 
         private void HandleOnStorageCreateEvent(DataSet dataset)
         {
-            SettingEntity setting = storage.CreateMoudleData(() =>
+            storage.CreateModuleData(() =>
             {
                 return CreateSettingEntity();
             });
@@ -71,8 +71,7 @@ namespace WordCross.Model
 
         private SettingEntity CreateSettingEntity()
         {
-            SettingEntity setting = SettingEntity.ValueOfDefault();
-            return setting;
+            return SettingEntity.ValueOfDefault();
         }
 
         public SettingEntity Get()

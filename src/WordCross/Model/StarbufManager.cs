@@ -53,7 +53,7 @@ namespace WordCross.Model
 
         private void HandleOnStorageReloadEvent(DataSet dataset)
         {
-            StarbufEntity starbuf = storage.ReloadMoudleData(Module.STARBUF, () =>
+            storage.ReloadModuleData(Module.STARBUF, () =>
             {
                 return CreateStarbufEntity();
             });
@@ -61,7 +61,7 @@ namespace WordCross.Model
 
         private void HandleOnStorageCreateEvent(DataSet dataset)
         {
-            StarbufEntity starbuf = storage.CreateMoudleData(() =>
+            storage.CreateModuleData(() =>
             {
                 return CreateStarbufEntity();
             });
@@ -69,8 +69,7 @@ namespace WordCross.Model
 
         private StarbufEntity CreateStarbufEntity()
         {
-            StarbufEntity starbuf = new StarbufEntity();
-            return starbuf;
+            return new StarbufEntity();
         }
 
         public StarbufEntity GetStarbufEntity()
@@ -114,9 +113,9 @@ namespace WordCross.Model
                     int weight = 0;
                     foreach (var item in starbufConfig.items)
                     {
-                        int value = starbuf.records.GetValueOrDefault(item.type, 0);
+                        int givenCount = starbuf.records.GetValueOrDefault(item.type, 0);
                         // Types already given limit times at this stage are left out of the draw.
-                        if (value < item.limit[stage.level])
+                        if (givenCount < item.limit[stage.level])
                         {
                             items.Add(item);
                             weight += item.weight[stage.level];
@@ -184,33 +183,33 @@ namespace WordCross.Model
         /// </summary>
         private StarbufConfigStage GetStage(int count)
         {
-            StarbufConfigStage targetItem = null;
+            StarbufConfigStage stage = null;
             for (int i = 0; i < starbufConfig.stages.Length; i++)
             {
                 count = count - starbufConfig.stages[i].limit;
                 if (count < 0)
                 {
-                    targetItem = starbufConfig.stages[i];
+                    stage = starbufConfig.stages[i];
                     break;
                 }
             }
-            if (targetItem == null)
+            if (stage == null)
             {
                 return starbufConfig.stages[0];
             }
-            return targetItem;
+            return stage;
         }
         /// <summary>
         /// 根据权重随机一个索引
         /// </summary>
         /// <param name="weights"></param>
         /// <returns></returns>
-        private int SelectFromWight(int[] weights)
+        private int SelectFromWeight(int[] weights)
         {
             int sum = 0;
-            foreach (int j in weights)
+            foreach (int weight in weights)
             {
-                sum += j;
+                sum += weight;
             }
             int rand = UnityEngine.Random.Range(0, sum);
             for (int i = 0; i < weights.Length; i++)

@@ -34,12 +34,12 @@ namespace WordCross.Plugin
             // Presence of "next" is checked, but the cursor itself is read from "cursors".
             data = data["cursors"] as IDictionary<string, object>;
 
-            string afteStr;
+            string afterCursor;
 
-            // afteStr stays null when "after" is missing or not a string.
-            Utilities.TryGetValue<string>(data, "after",out afteStr);
+            // afterCursor stays null when "after" is missing or not a string.
+            Utilities.TryGetValue<string>(data, "after",out afterCursor);
 
-            return afteStr;
+            return afterCursor;
 
         }
 

@@ -132,7 +132,7 @@ namespace WordCross.Storage
             {
                 var entity = dataset.Entities.GetValueOrDefault(i, null);
                 // The local key is the dataset Id plus the module's int value, e.g. Id "abc" and
-                // module 2 give "abc_2"; Persist and ReloadMoudleData use the same format.
+                // module 2 give "abc_2"; Persist and ReloadModuleData use the same format.
                 if (entity != null) Prefs.Save(dataset.Id + "_" + (int) entity.GetModule(), entity);
             }
         }
@@ -200,7 +200,7 @@ namespace WordCross.Storage
             return res;
         }
 
-        public T ReloadMoudleData<T>(Module module, Func<T> create) where T : IEntity
+        public T ReloadModuleData<T>(Module module, Func<T> create) where T : IEntity
         {
             // Lookup order is memory, then local prefs, then create; the result is stored in
             // memory but not persisted.
@@ -214,7 +214,7 @@ namespace WordCross.Storage
             return data;
         }
 
-        public T CreateMoudleData<T>(Func<T> create) where T : IEntity
+        public T CreateModuleData<T>(Func<T> create) where T : IEntity
         {
             var data = create();
             Update(data);
