@@ -56,6 +56,7 @@ public class PromotionDialog : WordCross.Dialog.Dialog
 
     public void Reload(PurchaseItem purchaseItem)
     {
+        var res = PurchaseManager.GetPromotionTemplate(purchaseItem.promotionType, purchaseItem.times);
         promotionView.Reload(purchaseItem);
     }
 }
